@@ -1,0 +1,8 @@
+namespace BaseLib
+{
+    public class UserInfo
+    {
+        public string UserName;
+        public string PassWord;
+    }
+}
