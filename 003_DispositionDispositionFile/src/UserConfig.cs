@@ -203,7 +203,7 @@ namespace Disposition.DispositionFile
         public UInt32 EndAddress = 0;              //结尾地址
         public Boolean CoiledSend = false;         //循环发送
         public Boolean Padding = false;            //填补
-        public LANGUAGE Language = LANGUAGE.en;    //语言
+        public LANGUAGE Language = LANGUAGE.ENGLISH;    //语言
         public override bool Equals(object obj)
         {
             if (null == obj) return false;

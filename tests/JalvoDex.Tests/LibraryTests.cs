@@ -1,0 +1,127 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Text;
+using BaseLib;
+using Disposition.DispositionFile;
+using Xunit;
+
+namespace JalvoDex.Tests
+{
+    public class LibraryTests
+    {
+        static string TempFile(string ext) => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ext);
+
+        static void Exec(string db, params string[] sql)
+        {
+            using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
+            {
+                c.Open();
+                foreach (var s in sql) new SQLiteCommand(s, c).ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void TypeConversion_converts_between_text_hex_and_numbers()
+        {
+            Assert.Equal(new byte[] { 0x12, 0xAB }, TypeConversion.StrToHexByte("12 AB"));
+            Assert.Equal(new byte[] { 0x01, 0xFF }, TypeConversion._16strToHex("01 ff"));
+            Assert.Equal(0x5A, TypeConversion.strToHexByte1("5A"));
+            Assert.Equal("255", TypeConversion.HexadecimalTodecimal("FF"));
+            Assert.Equal("ff", TypeConversion.decimalStrToHexStr("255"));
+            Assert.Equal("", TypeConversion.decimalStrToHexStr("-3"));
+            Assert.Equal(-1, TypeConversion.strToint(""));
+            Assert.Equal(new byte[] { 3, 2, 1 }, TypeConversion.ReverseArray(new byte[] { 1, 2, 3 }));
+            Assert.Equal(65, TypeConversion.Asc("A"));
+            Assert.Equal("A", TypeConversion.Chr(65));
+        }
+
+        [Fact]
+        public void HexParse_reads_a_good_file_and_names_the_line_with_a_bad_checksum()
+        {
+            string good = TempFile(".hex"), bad = TempFile(".hex");
+            File.WriteAllText(good, ":020000040000FA\n:0400000001020304F2\n:00000001FF\n");
+            File.WriteAllText(bad, ":020000040000FA\n:0400000001020304F3\n:00000001FF\n");
+
+            MyHex hex = HexParse.ParseHex(good);
+            Assert.True(hex.bCorrectness);
+            Assert.Equal(0u, hex.StartAddr);
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, hex.MyHexData);
+
+            MyHex wrong = HexParse.ParseHex(bad);
+            Assert.False(wrong.bCorrectness);
+            Assert.Contains("2", wrong.strFault);
+        }
+
+        [Fact]
+        public void TranslationUtile_looks_up_english_text_by_chinese_key()
+        {
+            string db = TempFile(".db");
+            Exec(db, "create table Language_Table (CN text, EN text)", "insert into Language_Table values ('设置', 'Settings')");
+            try
+            {
+                TranslationUtile.iLG = LANGUAGE.ENGLISH;
+                TranslationUtile.LoadLanguageTable(db, "Language_Table");
+                Assert.Equal("Settings", TranslationUtile.GetLanguage("设置"));
+                Assert.Equal("Settings:Settings", TranslationUtile.GetLanguage("设置:设置"));
+                Assert.Equal("未知", TranslationUtile.GetLanguage("未知"));
+            }
+            finally
+            {
+                TranslationUtile.iLG = LANGUAGE.CHINESE;
+                TranslationUtile.dtLanguage = null;
+            }
+            Assert.Equal("设置", TranslationUtile.GetLanguage("设置"));
+        }
+
+        [Fact]
+        public void SqlController_reads_users_and_ics_and_SQLiteSimpleHelp_edits_user_info()
+        {
+            string db = TempFile(".db");
+            Exec(db, "create table user_info (UserName text, PassWord text)",
+                "create table ISP_IC_INF (ICName text)", "insert into ISP_IC_INF values ('SIM51')");
+            SQLiteSimpleHelp.operationDb(db, new UserInfo { UserName = "amy", PassWord = "p1" }, STATUS.ADD);
+            Assert.Equal("p1", SqlController.getUserInfoByReadDb(db, SQLiteSimpleHelp.CMD_STR, "amy").PassWord);
+
+            SQLiteSimpleHelp.operationDb(db, new UserInfo { UserName = "amy", PassWord = "p2" }, STATUS.EDIT);
+            Assert.Equal("p2", SqlController.getUserInfoByReadDb(db, SQLiteSimpleHelp.CMD_STR, "amy").PassWord);
+
+            SQLiteSimpleHelp.operationDb(db, new UserInfo { UserName = "amy" }, STATUS.REMOVE);
+            Assert.Null(SqlController.getUserInfoByReadDb(db, SQLiteSimpleHelp.CMD_STR, "amy"));
+
+            Assert.Equal(new[] { "SIM51" }, SqlController.readDataFromDb(db, SqlController.SOC_CMD_STR, "ICName"));
+
+            string auto = TempFile(".sqlite");
+            SQLiteSimpleHelp.insertDataIntoDB(auto, "bob", "hash");
+            Assert.Equal("bob", SQLiteSimpleHelp.getUserDb(auto).UserName);
+        }
+
+        [Fact]
+        public void UserConfig_equals_compares_values_and_clone_copies_them()
+        {
+            var a = new UserConfig { COMPort = "COM7", BaudRate = "115200", BeginAddress = 0x100, FillData = new byte[] { 0xFF } };
+            a.SendDataFrame.Add(new DataFrame("帧头", 1, "55"));
+            a.CustomSignal.Rows.Add("1", "握手", "55", "AA");
+
+            var b = new UserConfig();
+            Assert.False(a.Equals(b));
+            b.Clone(a);
+            Assert.True(a.Equals(b));
+            Assert.Equal(1500u, b.SignalAwaitTime);
+
+            b.SendDataFrame = new System.Collections.Generic.List<DataFrame> { new DataFrame("帧头", 1, "AA") };
+            Assert.False(a.Equals(b));
+        }
+
+        [Fact]
+        public void EvveLor_crc_functions_match_known_check_values()
+        {
+            var calc = new EvveLor.EvveLorCalculation();
+            byte[] check = Encoding.ASCII.GetBytes("123456789");
+            Assert.Equal(0x0376E6E7u, calc.CRC32_MSB(check));
+            Assert.Equal(0x0376E6E7u, calc.CRC32_MSB(check, 0x04C11DB7));
+            Assert.Equal(0x340BC6D9u, calc.CRC32_LSB(check, 0x04C11DB7));
+            Assert.Equal(calc.CRC32_MSB(new byte[] { 0x31, 0, 0 }), calc.CRC32_MSB(new byte[] { 0x31 }, 0x04C11DB7, 3, 0));
+        }
+    }
+}
