@@ -95,7 +95,8 @@ namespace BaseLib
         public const string SOC_ISP_DB_TABLE_NAME = "ISP_IC_INF";
         public const string RD_ISP_DB_TABLE_NAME = "RD_ISP_IC_INF";
         public const string DEFAULT_BAUDRATE = "9600";
-        public const string LOG_DIR = "D:\\ISP_LOG";
+        // 日志目录: the D: drive exists only on Windows; elsewhere the folder sits beside the program.
+        public static readonly string LOG_DIR = Path.DirectorySeparatorChar == '\\' ? "D:\\ISP_LOG" : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ISP_LOG");
 
         public const string FRAMEDATA_DB_TABLE_NAME = "frameData";
         public static string FrameDataDbTableName

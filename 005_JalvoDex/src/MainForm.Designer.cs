@@ -735,7 +735,7 @@ namespace JalvoDex
                             BaseLib.TranslationUtile.GetLanguage("取消"));
                     }
                     break;
-                case BaseLib.LOG_LEVEL.WARN:
+                case BaseLib.LOG_LEVEL.WARNING:
                     {
                         if (isPlaySound)
                             return Warning(BaseLib.TranslationUtile.GetLanguage("警告信息"), str,
@@ -751,7 +751,7 @@ namespace JalvoDex
                             BaseLib.TranslationUtile.GetLanguage("取消"));
                     }
                     break;
-                case BaseLib.LOG_LEVEL.FATAL:
+                case BaseLib.LOG_LEVEL.FALAT:
                     {
                         return Question(BaseLib.TranslationUtile.GetLanguage("询问信息"), str, isPlaySound,
                             BaseLib.TranslationUtile.GetLanguage("确认"),
@@ -801,11 +801,11 @@ namespace JalvoDex
         {
             var soc_link = "https://wpa1.qq.com/xxxxxxxx?_type=wpa&qidian=true";            //官方反馈链接
             var publishReleasewUrl = "";                                                           //反馈链接
-            if (Tool_Field.Company == COMPANY_NAME.Soc)
+            if (Tool_Field.Company == COMPANY_NAME.SOC)
             {
                 publishReleasewUrl = FtpController.GetFileStr("ftp://www.vendor.example//Resources/ScAdr.cfg", 10000).Replace("\r", "").Replace("\n", "");
             }
-            else if (Tool_Field.Company == COMPANY_NAME.RD)
+            else if (Tool_Field.Company == COMPANY_NAME.RDS)
             {
                 publishReleasewUrl = FtpController.GetFileStr("ftp://www.vendor.example//Resources/RdAdr.cfg", 10000).Replace("\r", "").Replace("\n", "");
             }
@@ -891,19 +891,19 @@ namespace JalvoDex
                 //监视USB插拔设备插拔事件
                 case WM_DEVICECHANGE:
                     {
-                        DEVICE_UPDATE_STATUS devUpStu = DEVICE_UPDATE_STATUS.DEVICE_NULL;
+                        DEVICE_UPDATE_STATUS devUpStu = DEVICE_UPDATE_STATUS.NOTHING;
                         switch ((int)m.WParam)
                         {
                             case DBT_DEVICEARRIVAL:
                                 {
                                     var devType = Marshal.ReadInt32(m.LParam, 4);
                                     Log.LOGI("New device detected, device type : " + devType);
-                                    devUpStu = DEVICE_UPDATE_STATUS.DEVICE_ADD;
+                                    devUpStu = DEVICE_UPDATE_STATUS.ADD;
                                 }
                                 break;
                             case DBT_DEVICEREMOVECOMPLETE:
                                 Log.LOGI("Device Removed.");
-                                devUpStu = DEVICE_UPDATE_STATUS.DEVICE_REMOVE;
+                                devUpStu = DEVICE_UPDATE_STATUS.REMOVE;
                                 break;
                         }
                         RefreshUsableSp(devUpStu);

@@ -12,7 +12,7 @@ namespace JalvoDex
     public partial class MainForm : TX.Framework.WindowUI.Forms.MainForm
     {
         /// <summary>
-        /// WndProc calls RefreshUsableSp on every WM_DEVICECHANGE, with DEVICE_NULL for wParam
+        /// WndProc calls RefreshUsableSp on every WM_DEVICECHANGE, with NOTHING for wParam
         /// values other than these two, so the delegate must be set before device messages arrive.
         /// </summary>
         public const int WM_DEVICECHANGE = 0x219;
@@ -74,8 +74,8 @@ namespace JalvoDex
             InitGlobalVar();
             userConfig = templateFileLoad();
             // Here the language comes from the external parameters, not the saved config. A
-            // Language of 0 selects CN and any other value selects EN.
-            BaseLib.TranslationUtile.iLG = foreignGather.Language == 0  ? BaseLib.LANGUAGE.CN : BaseLib.LANGUAGE.EN;
+            // Language of 0 selects CHINESE and any other value selects ENGLISH.
+            BaseLib.TranslationUtile.iLG = foreignGather.Language == 0  ? BaseLib.LANGUAGE.CHINESE : BaseLib.LANGUAGE.ENGLISH;
             BaseLib.TranslationUtile.LoadLanguageTable(BaseLib.BaseAtt.LanguagePath, "Language_Table");
             if (foreignGather != null && null != foreignGather.BurnInfo)
             {
@@ -295,9 +295,9 @@ namespace JalvoDex
         {
             string link = "";
             // For any other company value the link stays empty and nothing is opened.
-            if (BaseLib.Tool_Field.Company == BaseLib.COMPANY_NAME.Soc)
+            if (BaseLib.Tool_Field.Company == BaseLib.COMPANY_NAME.SOC)
                 link = BaseLib.ToolInfo.socUrl;
-            else if (BaseLib.Tool_Field.Company == BaseLib.COMPANY_NAME.RD)
+            else if (BaseLib.Tool_Field.Company == BaseLib.COMPANY_NAME.RDS)
                 link = BaseLib.ToolInfo.rdUrl;
             try
             {
@@ -463,13 +463,13 @@ namespace JalvoDex
             // The document is chosen by userConfig.Language, which can differ from the UI language
             // set from external parameters.
             if (!Utiles.HelpDocument.openIspToolHelpDocument(userConfig.Language))
-                messageBoxShowStr(BaseLib.LOG_LEVEL.WARN, BaseLib.TranslationUtile.GetLanguage("文件不存在，请联系软件提供商"));
+                messageBoxShowStr(BaseLib.LOG_LEVEL.WARNING, BaseLib.TranslationUtile.GetLanguage("文件不存在，请联系软件提供商"));
         }
 
         private void oTA开发工具使用说明ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (!Utiles.HelpDocument.openOtaHelpDocument(userConfig.Language))
-                messageBoxShowStr(BaseLib.LOG_LEVEL.WARN, BaseLib.TranslationUtile.GetLanguage("文件不存在，请联系软件提供商"));
+                messageBoxShowStr(BaseLib.LOG_LEVEL.WARNING, BaseLib.TranslationUtile.GetLanguage("文件不存在，请联系软件提供商"));
         }
 
         private void toolStripButton1_Click(object sender, EventArgs e)
@@ -483,12 +483,12 @@ namespace JalvoDex
         }
         private void 中文ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            LanguageSwitching(BaseLib.LANGUAGE.CN);
+            LanguageSwitching(BaseLib.LANGUAGE.CHINESE);
         }
 
         private void 英文ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            LanguageSwitching(BaseLib.LANGUAGE.EN);
+            LanguageSwitching(BaseLib.LANGUAGE.ENGLISH);
         }
         public void LanguageSwitching(BaseLib.LANGUAGE Language)
         {
@@ -502,6 +502,7 @@ namespace JalvoDex
             {
                 isRestart = true;
                 BaseLib.TranslationUtile.iLG = Language;
+                userConfig.Language = Language;
                 Application.Exit();
             }
         }

@@ -24,7 +24,8 @@ namespace JalvoDex
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
             try
             {
-                FileInfo file = new FileInfo(Environment.CurrentDirectory);
+                FileInfo file = new FileInfo(Path.Combine(Application.StartupPath, "log4net.config"));
+                GlobalContext.Properties["LOG_DIR"] = BaseAtt.LOG_DIR;
                 XmlConfigurator.ConfigureAndWatch(file);
                 BaseAtt.mainThreadId = Thread.CurrentThread.ManagedThreadId;
                 Log.LOGI("creat application now.");

@@ -1,10 +1,4 @@
-using BaseLib.Communication;
-using BaseLib.Model;
-using BaseLib.Model.ChipModel;
-using BaseLib.Utile;
 using System;
-using JalvoDex.DataHelper;
-using JalvoDex.PublicData;
 
 namespace JalvoDex.ForeignClass
 {

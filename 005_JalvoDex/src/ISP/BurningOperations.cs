@@ -163,8 +163,8 @@ namespace JalvoDex.ISP
             Int32 count = 0;
             Int32 max = 10;
             // Sends at most 10 probes about 10 ms apart; the loop stops as soon as the receive
-            // side changes BaseAtt.serialMode from ERROR.
-            while (count < max && BaseAtt.serialMode == SERIAL_TEST_MODE.ERROR)
+            // side changes BaseAtt.serialMode from TEST.
+            while (count < max && BaseAtt.serialMode == SERIAL_TEST_MODE.TEST)
             {
                 ispClass.SendOneCMD(0x01, null);
                 Thread.Sleep(10);

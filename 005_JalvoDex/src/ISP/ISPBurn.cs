@@ -179,7 +179,7 @@ namespace JalvoDex.ISP
         {
             if (!BaseAtt.AutoBurn) return;
 
-            BaseAtt.serialMode = SERIAL_TEST_MODE.ERROR;
+            BaseAtt.serialMode = SERIAL_TEST_MODE.TEST;
 
             try
             {
@@ -210,7 +210,7 @@ namespace JalvoDex.ISP
                          delay(20);
                         // The probe result arrives through BaseAtt.serialMode, which the receive
                         // side sets while delay lets the message loop run.
-                        if (BaseAtt.serialMode == SERIAL_TEST_MODE.SUCCESSFUL)
+                        if (BaseAtt.serialMode == SERIAL_TEST_MODE.TEST_OK)
                         {
                             myselfComFlag = s;
              
@@ -230,9 +230,9 @@ namespace JalvoDex.ISP
                     return;
                 }
 
-                 // PROTECT is set before the burn starts, and again in finally, so probing state
+                 // UN_TEST is set before the burn starts, and again in finally, so probing state
                  // never carries over into later receives.
-                 BaseAtt.serialMode = SERIAL_TEST_MODE.PROTECT;
+                 BaseAtt.serialMode = SERIAL_TEST_MODE.UN_TEST;
 
                  // The port found by the probe is reopened before burning; the burn itself goes
                  // through the user control's ispUpdateApp.
@@ -257,7 +257,7 @@ namespace JalvoDex.ISP
             }
             finally
             {
-                BaseAtt.serialMode = SERIAL_TEST_MODE.PROTECT;
+                BaseAtt.serialMode = SERIAL_TEST_MODE.UN_TEST;
             }
 
         }

@@ -1,5 +1,4 @@
 using BaseLib;
-using CRC32ClassLibrary;
 using JalvoDex.Utiles;
 using JalvoDex.Utiles.Log;
 using System;
@@ -339,13 +338,13 @@ namespace JalvoDex.ISP
             // The list is cleared before the mode checks, so test mode only ever sees the current
             // chunk.
             UartDataList.Clear();
-            if (BaseAtt.serialMode == SERIAL_TEST_MODE.EnterTestMode)
+            if (BaseAtt.serialMode == SERIAL_TEST_MODE.TEST)
             {
 
                 handTestMode(UartDataList,ReceivedData);
                 return;
             }
-            else if (BaseAtt.serialMode == SERIAL_TEST_MODE.InTestMode)
+            else if (BaseAtt.serialMode == SERIAL_TEST_MODE.TEST_OK)
             {//只有接受数据，无发送数据 
                 return;
             }
@@ -406,7 +405,7 @@ namespace JalvoDex.ISP
             }
             catch (TimeoutException ex)
             {
-                OutPutLog.Messsge(LOG_LEVEL.Error, ex.Message.ToString(), ex);
+                OutPutLog.Messsge(LOG_LEVEL.ERROR, ex.Message.ToString(), ex);
             }
 
         }
@@ -431,7 +430,7 @@ namespace JalvoDex.ISP
                 // The mode change is marshalled to the UI thread, so it takes effect after this
                 // handler returns.
                 ispClass.ISPBootLoaderUserControl.BeginInvoke(new ISP_BootLoaderUserControl.Delegate(() => {
-                    BaseAtt.serialMode = SERIAL_TEST_MODE.InTestMode;
+                    BaseAtt.serialMode = SERIAL_TEST_MODE.TEST_OK;
                 }));
 
               

@@ -203,12 +203,12 @@ namespace JalvoDex.Tool
         {
             if (string.IsNullOrEmpty(txTextBox3.Text.Trim()))
             {
-                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARN, TranslationUtile.GetLanguage("密钥不能为空!"), true);
+                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("密钥不能为空!"), true);
                 return;
             }
             if (string.IsNullOrEmpty(txTextBox4.Text.Trim()))
             {
-                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARN, TranslationUtile.GetLanguage("请导入文件"), true);
+                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请导入文件"), true);
                 return;
             }
 
@@ -279,7 +279,7 @@ namespace JalvoDex.Tool
                 path = saveFileDialog1.FileName.ToString();
                 String filepath = path.Substring(path.LastIndexOf("\\") + 1);
 
-                if (BaseAtt.appDLen == UPGRADE_DATA_LEN.SBL_DATA_64)
+                if (BaseAtt.appDLen == UPGRADE_DATA_LEN.HIGH64)
                 {
                     try
                     {
@@ -304,7 +304,7 @@ namespace JalvoDex.Tool
                         ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.ERROR, "文件解析失败，请联系软件提供商" + ex, true);
                     }
                 }
-                else if (BaseAtt.appDLen == UPGRADE_DATA_LEN.APP_DATA_8)
+                else if (BaseAtt.appDLen == UPGRADE_DATA_LEN.LOW64)
                 {
                     // 根据APP数据代码byte文件的长度生成新的hex
                     StreamWriter hexFile = new StreamWriter(path, false);
@@ -338,7 +338,7 @@ namespace JalvoDex.Tool
                         if (hexFile != null) hexFile.Dispose();
                     }
                 }
-                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARN, TranslationUtile.GetLanguage("加密成功!"), true);
+                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("加密成功!"), true);
             }
 
 
@@ -348,12 +348,12 @@ namespace JalvoDex.Tool
         {
             if (string.IsNullOrEmpty(txTextBox3.Text.Trim()))
             {
-                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARN, TranslationUtile.GetLanguage("密钥不能为空!"), true);
+                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("密钥不能为空!"), true);
                 return;
             }
             if (string.IsNullOrEmpty(txTextBox4.Text.Trim()))
             {
-                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARN, TranslationUtile.GetLanguage("请导入文件"), true);
+                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请导入文件"), true);
                 return;
             }
 
@@ -456,7 +456,7 @@ namespace JalvoDex.Tool
                 {
                     if (hexFile != null) hexFile.Dispose();
                 }
-                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARN, TranslationUtile.GetLanguage("解密成功!"), true);
+                ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("解密成功!"), true);
             }
         }
         private void Decrypt(ref byte firstChunk0, ref byte firstChunk1, ref byte secondChunk0, ref byte secondChunk1, ushort[] key)

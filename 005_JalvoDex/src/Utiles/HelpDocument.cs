@@ -18,15 +18,15 @@ namespace JalvoDex.Utiles
         /// <returns></returns>
         public static bool openIspToolHelpDocument(LANGUAGE Language)
         {
-            // A language other than CHN or ENG leaves the path empty, File.Exists fails and the
+            // A language other than CHINESE or ENGLISH leaves the path empty, File.Exists fails and the
             // method returns false.
             string filepath = "";
 
-            if (Language == LANGUAGE.CHN)
+            if (Language == LANGUAGE.CHINESE)
             {
                 filepath = BaseAtt.HelpDocumentPath + "\\Instructions_for_using_ISPTool.pdf";
             }
-            else if (Language == LANGUAGE.ENG)
+            else if (Language == LANGUAGE.ENGLISH)
             {
                 filepath = BaseAtt.HelpDocumentPath + "\\Instructions_for_using_ISPTool_English.pdf";
             }
@@ -53,11 +53,11 @@ namespace JalvoDex.Utiles
         {
             string filepath = "";
 
-            if (Language == LANGUAGE.CHN)
+            if (Language == LANGUAGE.CHINESE)
             {
                 filepath = BaseAtt.HelpDocumentPath + "\\Instructions_for_using_Mimedor_OTA_development_tool.pdf";
             }
-            else if (Language == LANGUAGE.ENG)
+            else if (Language == LANGUAGE.ENGLISH)
             {
                 filepath = BaseAtt.HelpDocumentPath + "\\Instructions_for_using_Mimedor_OTA_development_tool_English.pdf";
             }

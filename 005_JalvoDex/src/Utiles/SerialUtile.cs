@@ -80,7 +80,7 @@ namespace JalvoDex.Utiles {
                     serialPort1.Open();
                     return true;
                 } catch(Exception) {
-                    form.messageBoxShowStr(LOG_LEVEL.LOG_WARN,"串口无效或已被占用！",true);
+                    form.messageBoxShowStr(LOG_LEVEL.WARNING,"串口无效或已被占用！",true);
                     return false;
                 }
             } else return true;
@@ -91,7 +91,7 @@ namespace JalvoDex.Utiles {
         /// <param name="serialPort1"></param>
         /// <param name="userConfig"></param>
         /// <param name="SPO"></param>
-        public static void SetPortProperty(System.IO.Ports.SerialPort serialPort1,DispositionFile.UserConfig userConfig,SerialPortOperation SPO) {
+        public static void SetPortProperty(System.IO.Ports.SerialPort serialPort1,Disposition.DispositionFile.UserConfig userConfig,SerialPortOperation SPO) {
             // Has to run while the port is closed, because changing PortName on an open SerialPort
             // throws.
             serialPort1.PortName = userConfig.COMPort;//串口号

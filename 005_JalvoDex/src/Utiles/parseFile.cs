@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using JalvoDex.Const;
 using JalvoDex.Tool;
-using JalvoDex.Tool.TxUserConfig;
 using BaseLib;
 
 namespace JalvoDex.Utiles {
