@@ -860,9 +860,8 @@ namespace BaseLib
         {
             // ftpDir values already start with "/", so this URI contains "//" after the host.
             string uri = "FTP://" + hostname + "/" + FtpDir + "/" + serverFileName;
-            // localDir is used as the full local file path. The parameter comment on downLoadFile
-            // says it must include the file name.
-            string fileName = localDir;
+            // The download goes to a temporary file in localDir, then is moved to its final name.
+            string fileName = localDir + "\\" + serverFileName + ".tmp";
 
             FtpWebRequest reqFTP = GetRequest(uri, username, password);
             reqFTP.Method = WebRequestMethods.Ftp.DownloadFile;
