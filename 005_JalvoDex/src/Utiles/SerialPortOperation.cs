@@ -99,7 +99,8 @@ namespace JalvoDex.Utiles {
         /// 恢复串口属性到原始设置
         /// </summary>
         public void serialPortRecover() {
-            serialPort1.ReceivedBytesThreshold=1;
+            // Mono implements no threshold (its getter and setter throw): there it is always 1.
+            try { serialPort1.ReceivedBytesThreshold=1; } catch(NotImplementedException) { }
         }
         /// <summary>
         /// 读取设备端口
