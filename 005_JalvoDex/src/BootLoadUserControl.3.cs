@@ -236,13 +236,6 @@ namespace JalvoDex
             }
         }
 
-        private void richTextBoxReceData_TextChanged(object sender, EventArgs e)
-        {
-            // Moving the caret to the end and scrolling keeps the newest received data in view.
-            richTextBoxReceData.SelectionStart = richTextBoxReceData.Text.Length;//鼠标定位到文本最后
-            richTextBoxReceData.ScrollToCaret();//滚动到光标处
-        }
-
         private void upgradeFileLenComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             string str = this.upgradeFileLenComboBox.Text;

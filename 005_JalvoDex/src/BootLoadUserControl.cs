@@ -199,11 +199,6 @@ namespace JalvoDex
         /// Rescales the child controls when the control is resized.
         /// </summary>
         private Diagram.NET.AutoSizeFormClass asc = new Diagram.NET.AutoSizeFormClass();
-        /// <summary>
-        /// Matches every run of non-hex characters, so replacing its matches with nothing leaves
-        /// only hex digits, e.g. "55 AA,0d" becomes "55AA0d".
-        /// </summary>
-        private Regex reHexNumber = new Regex(@"[^\da-fA-F]+");
         #region ---内部的成员变量-----
         /// <summary>
         /// Set just before the port is opened on load and cleared again if opening throws.
@@ -292,30 +287,6 @@ namespace JalvoDex
             InitializeComponent();
         }
         #endregion
-
-        /// <summary>
-        /// 接受来自主界面的数据
-        /// </summary>
-        /// <param name="msg">数据</param>
-        public void receiveMsg(byte[] msg)
-        {
-
-            // The counter is kept as text and must always hold an integer, which is why load
-            // resets it to "0"; non-numeric text throws FormatException, and a total past
-            // int.MaxValue throws OverflowException.
-            textBoxRecCount.Text = (Convert.ToInt32(textBoxRecCount.Text) + msg.Length).ToString();
-            // Only the display format changes; the byte count above is added either way.
-            if (HextxRadioButton1.Checked)
-            {
-                richTextBoxReceData.AppendText(Methods.ByteTo16Str(msg));
-            }
-            else
-            {
-                // Encoding.Default is the system ANSI code page, so a multibyte character split
-                // across two received chunks can show as stray characters.
-                richTextBoxReceData.AppendText(Encoding.Default.GetString(msg));
-            }
-        }
 
         /// <summary>
         /// 接受来自主界面的数据，主界面可能发送了数据

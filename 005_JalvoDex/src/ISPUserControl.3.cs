@@ -1030,38 +1030,6 @@ namespace JalvoDex
             mForm.messageBoxShowStr(LOG_LEVEL.INFO,Content); 
         }
 
-        private void button2_Click(object sender, EventArgs e)
-        {
-            OpenFileDialog ofd = new OpenFileDialog();
-            ofd.Title = "请选择要导入的文件";
-            ofd.Multiselect = true;//为true表示可以选择多个文件，默认为false
-            ofd.Filter = "hex文件|*.hex|bin文件|*.bin";
-            ofd.FilterIndex = 1;
-            ofd.RestoreDirectory = true;
-            if (DialogResult.OK == ofd.ShowDialog())
-            {
-                richTextBoxForListData.Text = "";
-                richTextBoxForListAddr.Text = "";
-                string filePath = ofd.FileName; //可选择多个文件
-                richTextBoxDataFilePath.Text = filePath;
-                string fileName = ofd.SafeFileName;
-                FileStream Fs = new FileStream(filePath, FileMode.Open,
-                    FileAccess.Read);
-                // The chosen filter decides the parser, not the file's extension.
-                if (ofd.FilterIndex == 2)
-                {
-                    ReadBinFile(Fs, richTextBoxForListAddr, richTextBoxForListData, DataHex);
-                }
-                else if (ofd.FilterIndex == 1)
-                {
-                    ReadHexFile(Fs, richTextBoxForListAddr, richTextBoxForListData, DataHex);
-                }
-
-                Fs.Close();
-
-            }
-        }
-
         #endregion
 
         private void richTextBoxForListData_VScroll(object sender, EventArgs e)

@@ -66,81 +66,6 @@ namespace JalvoDex
             }
         }
         /// <summary>
-        /// 查找代码起始地址
-        /// </summary>
-        /// <param name="a"></param>
-        private uint FindMinAddr(string a)
-        {
-            string[] semiSplit = Regex.Split(a, ":\n", RegexOptions.IgnoreCase);
-            //处理最后一行数据，去掉冒号
-            if (semiSplit.Length == 1)
-            {
-                semiSplit[0] = Regex.Replace(semiSplit[0], @"\:", "");
-            }
-            CodeBaseAddr = Convert.ToUInt32(semiSplit[0], 16);
-            return CodeBaseAddr;
-        }
-        //恢复 代码
-        private void RestoreCodeHexRead()
-        {
-            CodeHex.Clear();
-            foreach (byte tmpbyte in RestoreCodeHex)
-            {
-                CodeHex.Add(tmpbyte);
-            }
-        }
-        private void RestoreCodeHexWrite()
-        {
-            RestoreCodeHex.Clear();
-            foreach (byte tmpbyte in CodeHex)
-            {
-                RestoreCodeHex.Add(tmpbyte);
-            }
-        }
-
-        private void button1_Click(object sender, EventArgs e)
-        {
-            OpenFileDialog ofd = new OpenFileDialog();
-            ofd.Title = "请选择要打开的文件";
-            ofd.Multiselect = true;
-            //过滤就是设置扩展名
-            //设置为可以多选文件类型
-            ofd.Filter = "hex文件|*.hex|bin文件|*.bin";
-            ofd.FilterIndex = 1;
-            ofd.RestoreDirectory = true;
-            if (ofd.ShowDialog() == DialogResult.OK)
-            {
-                richTextBoxCode.Text = "";
-                richTextBoxAddr.Text = "";
-
-                string strPath = ofd.FileName;//HEX文件路径
-                richTextBoxFilePath.Text = strPath;
-                string strSafeName = ofd.SafeFileName;//HEX文件名带后缀
-                FileStream fs = new FileStream(strPath, FileMode.Open, FileAccess.Read);
-                string path = BaseAtt.IspPath + "\\用户配置.ini";
-                //清空数据
-                InsertListAddr.Clear();
-                InsertListLength.Clear();
-                if (2 == ofd.FilterIndex)//bin
-                {
-                    ReadBinFile(fs, richTextBoxAddr, richTextBoxCode, CodeHex);
-                    RestoreCodeHexWrite();
-                    WriteToolInit(path, "FileType", "BIN");
-                }
-                else if (1 == ofd.FilterIndex)//hex
-                {
-                    ReadHexFile(fs, richTextBoxAddr, richTextBoxCode, CodeHex);
-                    RestoreCodeHexWrite();
-                    WriteToolInit(path, "FileType", "HEX");
-                }
-                WriteToolInit(path, "FileOpenAddress", strPath);
-
-                fs.Close();
-
-                FindMinAddr(richTextBoxAddr.Text);
-            }
-        }
-        /// <summary>
         /// 读bin文件函数
         /// </summary>           
         private void ReadBinFile(FileStream fs, RichTextBox AddrBox, RichTextBox CodeBox, List<byte> MyHEXBuff)
@@ -1132,17 +1057,6 @@ namespace JalvoDex
                     }
                 }
             }
-        }
-
-        private void buttonCleanCount_Click(object sender, EventArgs e)
-        {
-            textBoxSendCount.Text = "0";
-            textBoxRecCount.Text = "0";
-        }
-
-        private void buttonCleanRece_Click(object sender, EventArgs e)
-        {
-            richTextBoxReceData.Text = "";
         }
 
         //将信息帧的堆叠进行删除，方便下次数据写入

@@ -200,6 +200,7 @@ namespace JalvoDex
             自定义发送数据ToolStripMenuItem.Text = BaseLib.TranslationUtile.GetLanguage("自定义数据发送");
             进制转换ToolStripMenuItem.Text = BaseLib.TranslationUtile.GetLanguage("ASCII转换");
             包序列号地址转换ToolStripMenuItem.Text = BaseLib.TranslationUtile.GetLanguage("包序列号、地址转换");
+            hex文件合并工具ToolStripMenuItem.Text = BaseLib.TranslationUtile.GetLanguage("Hex文件合并工具");
             webSiteToolStripButton.Text = BaseLib.TranslationUtile.GetLanguage("官网");
             webSiteToolStripButton.ToolTipText = BaseLib.TranslationUtile.GetLanguage("官网");
             toolStripButton1.ToolTipText = BaseLib.TranslationUtile.GetLanguage("退出登录");

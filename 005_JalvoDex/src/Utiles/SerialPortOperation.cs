@@ -64,6 +64,9 @@ namespace JalvoDex.Utiles {
                     if(ispOrBoot>0) {
                         serialData = new byte[serialPort1.BytesToRead];
                         serialPort1.Read(serialData,0,serialData.Length);
+                        // The open custom-send window shows what comes back.
+                        Tool.IspCustomDataSend customSend = control.mForm.ispCustomDataSend;
+                        if(null!=customSend && !customSend.IsDisposed) customSend.receiveMsg(serialData);
                         control.ispBurn.ispClass.serialPort1_DataReceived(serialData);
                     } else {
                         serialData = new byte[serialPort1.BytesToRead];
