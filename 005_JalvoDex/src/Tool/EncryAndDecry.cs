@@ -277,7 +277,8 @@ namespace JalvoDex.Tool
                 string path = "";
                 string[] hexBuff = cryptoPath.Trim('\n').Trim(' ').Split('\n');
                 path = saveFileDialog1.FileName.ToString();
-                String filepath = path.Substring(path.LastIndexOf("\\") + 1);
+                // The name alone: srec_cat works on it inside tool\.
+                String filepath = Path.GetFileName(path);
 
                 if (BaseAtt.appDLen == UPGRADE_DATA_LEN.HIGH64)
                 {
