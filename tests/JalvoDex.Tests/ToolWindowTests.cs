@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using BaseLib;
+using Disposition.DispositionFile;
+using JalvoDex.Utiles;
+using Xunit;
+
+namespace JalvoDex.Tests
+{
+    /// <summary>
+    /// The windows of the 工具 menu, opened through their menu items and used through their own
+    /// handlers, on files made here.
+    /// </summary>
+    [Collection("Program")]
+    public class ToolWindowTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "JalvoDexTools." + Guid.NewGuid().ToString("N"));
+        static readonly byte[] App = Enumerable.Range(0, 100).Select(i => (byte)(i * 7 + 3)).ToArray();
+        static readonly byte[] Data = { 0xDE, 0xAD, 0xBE, 0xEF, 1, 2, 3, 4 };
+
+        public ToolWindowTests() { Directory.CreateDirectory(dir); }
+
+        public void Dispose()
+        {
+            TranslationUtile.iLG = LANGUAGE.CHINESE;
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>An Intel HEX file of 16-byte records at addr.</summary>
+        string Hex(string name, int addr, byte[] data)
+        {
+            var lines = new List<string> { ":020000040000FA" };
+            for (int i = 0; i < data.Length; i += 16)
+            {
+                var rec = new List<byte> { (byte)Math.Min(16, data.Length - i), (byte)((addr + i) >> 8), (byte)(addr + i), 0 };
+                rec.AddRange(data.Skip(i).Take(16));
+                rec.Add((byte)-rec.Sum(b => b));
+                lines.Add(":" + BitConverter.ToString(rec.ToArray()).Replace("-", ""));
+            }
+            lines.Add(":00000001FF");
+            string path = Path.Combine(dir, name);
+            File.WriteAllLines(path, lines);
+            return path;
+        }
+
+        static List<byte> Read(string path)
+        {
+            var pfd = new ParseFileData();
+            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                parseFile.ReadHexFile(fs, false, ref pfd);
+            return pfd.CodeHex;
+        }
+
+        static T Get<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        static void Call(object o, string handler)
+        {
+            o.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, EventArgs.Empty });
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control k in c.Controls)
+            {
+                yield return k;
+                foreach (Control d in All(k)) yield return d;
+            }
+        }
+
+        /// <summary>
+        /// Runs action; file dialogs get the given paths in turn, message boxes OK. Returns the
+        /// message boxes' texts.
+        /// </summary>
+        static List<string> Run(Action action, params string[] files)
+        {
+            var seen = new List<string>();
+            var queue = new Queue<string>(files);
+            var done = new HashSet<Form>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                    {
+                        if (!f.Modal || done.Contains(f)) continue;
+                        done.Add(f);
+                        var all = All(f).ToList();
+                        var name = all.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                        if (name != null)
+                        {
+                            name.Text = queue.Dequeue();
+                            all.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                        }
+                        else
+                        {
+                            seen.Add(string.Join("|", all.Select(c => c.Text)));
+                            f.DialogResult = DialogResult.OK;
+                        }
+                        break;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return seen;
+        }
+
+        static MainForm Start(string json = null)
+        {
+            var form = json == null ? new MainForm() : new MainForm(json);
+            form.Show();
+            Dialogs.Pump(200);
+            return form;
+        }
+
+        static Form Open(MainForm form, string menuItem, string window)
+        {
+            Get<ToolStripMenuItem>(form, menuItem).PerformClick();
+            Dialogs.Pump(100);
+            return Get<Form>(form, window);
+        }
+
+        [Fact]
+        public void Every_tool_window_opens_from_its_menu_in_english()
+        {
+            var titles = new[] {
+                "cRCToolStripMenuItem", "crc", "CRC", "文件加密解密ToolStripMenuItem", "encryAndDecry", "File encryption",
+                "自定义发送数据ToolStripMenuItem", "ispCustomDataSend", "Custom data send", "进制转换ToolStripMenuItem", "baseConversion", "ASCII conversion",
+                "包序列号地址转换ToolStripMenuItem", "packeTranslation", "Packet number / address conversion", "hex文件合并工具ToolStripMenuItem", "hexFileMerge", "Hex file merge" };
+            using (var form = Start("{\"BurnInfo\":{\"FilePath\":\"\",\"ICType\":\"SIM51\",\"AutoBurn\":false},\"Language\":1}"))
+            {
+                Assert.Equal("Hex file merge", Get<ToolStripMenuItem>(form, "hex文件合并工具ToolStripMenuItem").Text);
+                for (int i = 0; i < titles.Length; i += 3)
+                {
+                    using (Form w = Open(form, titles[i], titles[i + 1]))
+                    {
+                        Assert.Equal(titles[i + 2], w.Text);
+                        Assert.DoesNotContain(All(w), c => c.Text.Any(ch => ch >= '\u4e00' && ch <= '\u9fff'));
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void Crc_covers_the_loaded_image_over_the_chosen_range_and_keeps_the_choice()
+        {
+            File.WriteAllBytes(Path.Combine(dir, "app.bin"), App);
+            using (var form = Start())
+            {
+                form.userConfig.ICType = "SIM51"; // ROM 65536
+                form.userConfig.CRCLoadFile = "ROM-1024";
+                form.userConfig.CRCLoadSize = "-1024";
+                Get<Control>(form.ISPBootLoaderUserControl, "textBoxFile").Text = "";
+                Form crc = Open(form, "cRCToolStripMenuItem", "crc");
+                Assert.Contains(Run(() => Call(crc, "buttonForCRCLoadFile_Click")), m => m.Contains("文件不存在"));
+
+                Get<Control>(form.ISPBootLoaderUserControl, "textBoxFile").Text = Path.Combine(dir, "app.bin");
+                form.ISPBootLoaderUserControl.updateConfig();
+                Call(crc, "buttonForCRCLoadFile_Click");
+                // CRC-32, polynomial 04C11DB7 MSB first, of the image zero-padded to 65536-2048 bytes
+                Assert.Equal("EA73FA82", Get<RichTextBox>(crc, "richTextBoxForCRCResult").Text);
+
+                Get<ComboBox>(crc, "comboBoxForCRCLoadSize").SelectedIndex = 0; // the whole ROM
+                Assert.Equal("", Get<RichTextBox>(crc, "richTextBoxForCRCResult").Text);
+                Call(crc, "buttonForCRCLoadFile_Click");
+                Assert.Equal("A1E64B07", Get<RichTextBox>(crc, "richTextBoxForCRCResult").Text);
+                Assert.Equal("ROM-1024", form.userConfig.CRCLoadFile);
+                Assert.Equal("ROM", form.userConfig.CRCLoadSize);
+                crc.Dispose();
+            }
+        }
+
+        [Fact]
+        public void Encryption_then_decryption_gives_the_file_back_and_the_64k_mode_writes_the_same()
+        {
+            string app = Hex("app.hex", 0, App), enc = Path.Combine(dir, "enc.hex"), dec = Path.Combine(dir, "dec.hex"), enc64 = Path.Combine(dir, "enc64.hex");
+            using (var form = Start())
+            using (Form w = Open(form, "文件加密解密ToolStripMenuItem", "encryAndDecry"))
+            {
+                Assert.Contains(Run(() => Call(w, "txButton6_Click")), m => m.Contains("密钥不能为空!"));
+                Get<Control>(w, "txTextBox3").Text = "0123456789ABCDEF";
+                Run(() => Call(w, "txButton7_Click"), app);
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("加密成功!"));
+                Assert.NotEqual(App, Read(enc).ToArray());
+                Run(() => Call(w, "txButton7_Click"), enc);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("解密成功!"));
+                Assert.Equal(App, Read(dec).ToArray());
+
+                // Past 64K the file is written by srec_cat run through cmd.exe in tool\ (stubs/cmd).
+                // The folder is named as the code names it: the test host's base folder has no
+                // trailing separator.
+                string tool = AppDomain.CurrentDomain.BaseDirectory + "tool";
+                string stubs = AppDomain.CurrentDomain.BaseDirectory;
+                while (!Directory.Exists(Path.Combine(stubs, "stubs", "cmd"))) stubs = Path.GetDirectoryName(stubs.TrimEnd('/'));
+                string path = Environment.GetEnvironmentVariable("PATH");
+                Directory.CreateDirectory(tool);
+                Environment.SetEnvironmentVariable("PATH", Path.Combine(stubs, "stubs", "cmd") + ":" + path);
+                BaseAtt.appDLen = UPGRADE_DATA_LEN.HIGH64;
+                try
+                {
+                    Run(() => Call(w, "txButton7_Click"), app);
+                    Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc64), m => m.Contains("加密成功!"));
+                }
+                finally
+                {
+                    BaseAtt.appDLen = UPGRADE_DATA_LEN.LOW64;
+                    Environment.SetEnvironmentVariable("PATH", path);
+                    Directory.Delete(tool, true);
+                }
+                Assert.Equal(Read(enc), Read(enc64));
+            }
+        }
+
+        [Fact]
+        public void Ascii_conversion_and_its_reverse_and_a_bad_hex_text()
+        {
+            using (var form = Start())
+            using (Form w = Open(form, "进制转换ToolStripMenuItem", "baseConversion"))
+            {
+                Get<RichTextBox>(w, "richTextBoxAscii").Text = "Hello 123";
+                Call(w, "buttonToHex_Click");
+                Assert.Equal("48 65 6C 6C 6F 20 31 32 33", Get<RichTextBox>(w, "richTextBoxHex").Text);
+                Get<RichTextBox>(w, "richTextBoxAscii").Text = "";
+                Call(w, "buttonToAscii_Click");
+                Assert.Equal("Hello 123", Get<RichTextBox>(w, "richTextBoxAscii").Text);
+
+                Get<RichTextBox>(w, "richTextBoxHex").Text = "4G";
+                Assert.Contains(Run(() => Call(w, "buttonToAscii_Click")), m => m.Contains("存在非法的HEX值"));
+                Assert.Equal("Hello 123", Get<RichTextBox>(w, "richTextBoxAscii").Text);
+            }
+        }
+
+        [Fact]
+        public void Packet_number_gives_its_offset_and_back_from_the_frame_structure()
+        {
+            using (var form = Start())
+            {
+                form.userConfig.SendDataFrame = new List<DataFrame> {
+                    new DataFrame("包序列号", 1, "10"), new DataFrame("包偏移量", 4, "1000"), new DataFrame("数据", 0x80, "") };
+                using (Form w = Open(form, "包序列号地址转换ToolStripMenuItem", "packeTranslation"))
+                {
+                    Get<TextBox>(w, "textBoxSerial").Text = "15";
+                    Call(w, "buttonToAddress_Click");
+                    Assert.Equal("1280", Get<TextBox>(w, "textBoxAddress").Text); // 1000 + (15 - 10) * 80
+                    Get<TextBox>(w, "textBoxAddress").Text = "12FF";
+                    Call(w, "buttonToSerial_Click");
+                    Assert.Equal("15", Get<TextBox>(w, "textBoxSerial").Text);
+
+                    Get<TextBox>(w, "textBoxSerial").Text = "F";
+                    Assert.Contains(Run(() => Call(w, "buttonToAddress_Click")), m => m.Contains("请输入合法的16进制数"));
+                    Get<TextBox>(w, "textBoxAddress").Text = "xyz";
+                    Assert.Contains(Run(() => Call(w, "buttonToSerial_Click")), m => m.Contains("请输入合法的16进制数"));
+                }
+            }
+        }
+
+        [Fact]
+        public void A_merge_of_two_hex_files_holds_both()
+        {
+            string app = Hex("app.hex", 0, App), data = Hex("data.hex", 0x100, Data), merged = Path.Combine(dir, "merged.hex");
+            using (var form = Start())
+            using (Form w = Open(form, "hex文件合并工具ToolStripMenuItem", "hexFileMerge"))
+            {
+                Assert.Contains(Run(() => Call(w, "buttonOutPutHexFile_Click")), m => m.Contains("请导入文件"));
+                Run(() => Call(w, "button1_Click"), app);
+                Run(() => Call(w, "button2_Click"), data);
+                Get<RichTextBox>(w, "richTextBoxForDataBaseAddr").Text = "1G0";
+                Assert.Contains(Run(() => Call(w, "buttonBeginInsertData_Click")), m => m.Contains("请输入合法的16进制数"));
+                Get<RichTextBox>(w, "richTextBoxForDataBaseAddr").Text = "100";
+                Assert.Contains(Run(() => Call(w, "buttonBeginInsertData_Click")), m => m.Contains("嵌入完成!"));
+                Assert.Contains(Run(() => Call(w, "buttonOutPutHexFile_Click"), merged), m => m.Contains("输出完成!"));
+
+                List<byte> code = Read(merged);
+                Assert.Equal(0x108, code.Count);
+                Assert.Equal(App, code.Take(App.Length).ToArray());
+                Assert.Equal(Data, code.Skip(0x100).ToArray());
+            }
+        }
+    }
+}
