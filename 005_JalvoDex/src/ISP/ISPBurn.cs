@@ -28,6 +28,8 @@ namespace JalvoDex.ISP
             if (null == this.ispClass) this.ispClass =new Isp_Class(this);
             if (null == form) form = ISPBootLoaderUserControl.mForm;
             if (null == pfd) pfd = ISPBootLoaderUserControl.pfd;
+            // The erase mode and byte order chosen in the ISP burn settings are read at start.
+            BurnConfig.Load();
         }
 
         /// <summary>
