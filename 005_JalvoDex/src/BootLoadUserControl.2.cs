@@ -734,22 +734,6 @@ namespace JalvoDex
             }
         }
 
-        private void textBoxRun1_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            // Allows only digits and backspace, so the run boxes hold step numbers that runWork
-            // can parse.
-            if ((e.KeyChar >= '0' && e.KeyChar <= '9') ||
-                e.KeyChar == (char)8)
-            {
-                e.Handled = false;
-            }
-            else
-            {
-                e.Handled = true;
-                m_Form.messageBoxShowStr(LOG_LEVEL.ERROR, "请输入数字！", true);
-            }
-        }
-
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Settings are saved before the port closes and the application exits, while the

@@ -243,16 +243,6 @@ namespace JalvoDex
             richTextBoxReceData.ScrollToCaret();//滚动到光标处
         }
 
-        private void upgradeFileLenComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
-        {
-            string str = this.upgradeFileLenComboBox.Text;
-            // Any other text leaves appDLen unchanged.
-            if (str.Equals("大于64K"))
-                BaseAtt.appDLen = UPGRADE_DATA_LEN.DATA_LEN_2;
-            else if (str.Equals("小于64K"))
-                BaseAtt.appDLen = UPGRADE_DATA_LEN.DATA_LEN_1;
-        }
-
         private void fileEncryptionButton_Click(object sender, EventArgs e)
         {
             encryMode();

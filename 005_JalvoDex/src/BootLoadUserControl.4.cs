@@ -53,42 +53,6 @@ namespace JalvoDex
             关闭
         }
         /// <summary>
-        /// 将字符串按十六进制转换为十进制整数，无法转换时返回-1
-        /// </summary>
-        /// <param name="str"></param>
-        /// <returns></returns>
-        private int IsNumeric(string str)
-        {
-            // Null or empty input returns -1 without attempting conversion, so -1 is the only
-            // failure signal callers get.
-            if (string.IsNullOrEmpty(str))
-            {
-                return -1;
-            }
-            // Any exception from the hex conversion is also mapped to -1 rather than propagated.
-            try
-            {
-                str = BaseLib.TypeConversion.HexadecimalTodecimal(str);
-            }
-            catch(Exception ex)
-            {
-                return -1;
-            }
-            // The converted text must be an optional minus sign followed by digits; anything else
-            // gives -1. A legitimate value of -1 cannot be told apart from failure.
-            if (System.Text.RegularExpressions.Regex.IsMatch(str, @"^-?\d+$"))
-            {
-                // int.Parse can still throw on digits that overflow Int32, since the pattern does
-                // not limit length.
-                return int.Parse(str);
-            }
-            else
-            {
-                return -1;
-            }
-        }
-
-        /// <summary>
         /// 启动后需要重置的参数
         /// </summary>
         private void reset_button_openSerial()

@@ -799,23 +799,6 @@ namespace JalvoDex
         private void upadteApp()
         {
             Log.LOGI("update app is called.");
-            if (String.IsNullOrEmpty(richTextBoxForTimeWait.Text))
-            {
-                mForm.messageBoxShowStr(LOG_LEVEL.WARNING, "未设置RST时间");
-                return;
-            }
-            else
-            {
-                int time = 0;
-                int.TryParse(richTextBoxForTimeWait.Text, out time);
-                // The RST time is whole seconds and must be between 1 and 1000; text that does not
-                // parse becomes 0 and is rejected.
-                if (time <= 0 || time > 1000)
-                {
-                    mForm.messageBoxShowStr(LOG_LEVEL.WARNING, "RST时间设置不正确，建议设置在0-1000之间");
-                    return;
-                }
-            }
             #region 针对分频(芯片12M晶振)
             string portShow = comboBoxCOMx.Text;
             // When the port's display text contains a key in ICTypeSL, the timeout for that entry

@@ -437,54 +437,6 @@ namespace JalvoDex
             Log.LOGI("sort app data end.");
         }
 
-        private void button_CheckSerial_Click(object sender, EventArgs e)
-        {
-            bool warn = true;
-            checkCom(warn);
-        }
-
-        /// <summary>
-        /// 刷新当前传入的串口
-        /// </summary>
-        public void checkCom(bool warn = false)
-        {
-            Log.LOGI("button_CheckSerial_Click is called.");
-            if (serialPort1.IsOpen)
-                closeSerialPort();
-
-            this.button_OpenSerial.Text = "打开串口";
-            comboBoxCOMx.Items.Clear();
-            String[] nums = GetComList();
-            try
-            {
-                String portTemps = String.Join(";", nums);
-                Log.LOGI("get com is " + portTemps);
-            }
-            catch (Exception exCom)
-            {
-                Log.LOGE(exCom);
-            }
-
-            if (nums != null && nums.Length != 0)
-            {
-                for (int i = 0; i < nums.Length; i++)
-                {
-                    serialPort1.PortName = getFinaCom(nums[i]);
-                }
-
-                comboBoxCOMx.Items.AddRange(nums);
-                comboBoxCOMx.SelectedIndex = 0;
-            }
-            else
-            {
-                //当没有检查到串口的时候，清空端口，并添加一个空格。
-                comboBoxCOMx.Items.Add(" ");
-                comboBoxCOMx.SelectedIndex = 0;
-                if (warn)
-                    mForm.messageBoxShowStr(LOG_LEVEL.WARNING, "没有找到可用串口！");
-            }
-        }
-
         //设置串口的属性值
         private void SetPortProperty(string portName="", string baudRate = "")
         {
