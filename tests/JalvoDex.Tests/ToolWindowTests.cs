@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -282,6 +283,53 @@ namespace JalvoDex.Tests
                 Assert.Equal(0x108, code.Count);
                 Assert.Equal(App, code.Take(App.Length).ToArray());
                 Assert.Equal(Data, code.Skip(0x100).ToArray());
+            }
+        }
+
+        [Fact]
+        public void Custom_send_goes_through_the_panel_port_to_the_device_and_shows_its_reply()
+        {
+            // stubs/device/device.py: a chip on a pty linked as COM7 (the test host preloads its shim)
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "stubs", "device", "device.py"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            var device = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "device", "device.py") + "\" --quiet --dir \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            try
+            {
+                Assert.StartsWith("READY", device.StandardOutput.ReadLine());
+                using (var form = Start())
+                {
+                    form.userConfig.COMPort = Path.Combine(dir, "COM7");
+                    form.userConfig.BaudRate = "9600";
+                    Form w = Open(form, "自定义发送数据ToolStripMenuItem", "ispCustomDataSend");
+                    RichTextBox send = Get<RichTextBox>(w, "richTextBoxForSendTest"), received = Get<RichTextBox>(w, "richTextBoxReceData");
+                    send.Text = "6G";
+                    Assert.Contains(Run(() => Call(w, "buttonForSendTest_Click")), m => m.Contains("存在非法的HEX值"));
+                    Assert.Equal("0", Get<Label>(w, "textBoxSendCount").Text);
+
+                    send.Text = "680100006916"; // handshake frame: 68 CMD LenH LenL SUM 16
+                    Call(w, "buttonForSendTest_Click");
+                    for (int i = 0; i < 100 && received.Text.Length < 18; i++) Dialogs.Pump(20);
+                    Assert.Equal("68 9F 00 00 07 16 ", received.Text); // the device's OK reply
+                    Assert.Equal("6", Get<Label>(w, "textBoxSendCount").Text);
+                    Assert.Equal("6", Get<Label>(w, "textBoxRecCount").Text);
+
+                    Get<CheckBox>(w, "checkBoxForCMD1").Checked = true; // repeated, every 100 ms
+                    Get<RichTextBox>(w, "richTextBoxForDLY").Text = "100";
+                    Call(w, "buttonForSendTest_Click");
+                    Assert.Equal("结束", Get<Button>(w, "buttonForSendTest").Text);
+                    Dialogs.Pump(450);
+                    Call(w, "buttonForSendTest_Click");
+                    Dialogs.Pump(200);
+                    Assert.Equal("发送数据", Get<Button>(w, "buttonForSendTest").Text);
+                    Assert.True(int.Parse(Get<Label>(w, "textBoxRecCount").Text) >= 18);
+                    Assert.Equal(Get<Label>(w, "textBoxSendCount").Text, Get<Label>(w, "textBoxRecCount").Text);
+                    w.Dispose();
+                    form.ISPBootLoaderUserControl.closeSerialPort();
+                }
+            }
+            finally
+            {
+                device.Kill();
             }
         }
     }
