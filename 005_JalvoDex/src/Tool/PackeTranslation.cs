@@ -31,11 +31,11 @@ namespace JalvoDex.Tool
         public void LanguageSwitch()
         {
             this.Text = TranslationUtile.GetLanguage("包序列号、地址转换");
-            labelSerialBase.Text = TranslationUtile.GetLanguage("包序列号起始值");
-            labelOffsetBase.Text = TranslationUtile.GetLanguage("包偏移量起始值");
-            labelDataLen.Text = TranslationUtile.GetLanguage("每包数据长度");
-            labelSerial.Text = TranslationUtile.GetLanguage("包序列号");
-            labelAddress.Text = TranslationUtile.GetLanguage("地址");
+            labelSerialBase.Text = TranslationUtile.GetLanguage("包序列号起始值") + "(HEX)";
+            labelOffsetBase.Text = TranslationUtile.GetLanguage("包偏移量起始值") + "(HEX)";
+            labelDataLen.Text = TranslationUtile.GetLanguage("每包数据长度") + "(HEX)";
+            labelSerial.Text = TranslationUtile.GetLanguage("包序列号") + "(HEX)";
+            labelAddress.Text = TranslationUtile.GetLanguage("地址") + "(HEX)";
             buttonToAddress.Text = TranslationUtile.GetLanguage("包序列号转地址");
             buttonToSerial.Text = TranslationUtile.GetLanguage("地址转包序列号");
         }
