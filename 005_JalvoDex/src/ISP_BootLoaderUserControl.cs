@@ -131,9 +131,9 @@ namespace JalvoDex
         /// </summary>
         public void SetPortProperty(string portName, string baud)
         {
-            closeSerialPort();
             if (!string.IsNullOrEmpty(portName))
                 userConfig.COMPort = SerialUtile.getFinaCom(portName);
+            closeSerialPort();
             if (string.IsNullOrEmpty(userConfig.BaudRate))
                 userConfig.BaudRate = BaseAtt.DEFAULT_BAUDRATE;
             if (string.IsNullOrEmpty(userConfig.COMPort))
