@@ -504,7 +504,7 @@ namespace JalvoDex
                 int timeSpan = 24 * 60 * 60 * 1000;//24H清理一次
                 while (true)
                 {
-                    Log.clearExpireLog(@"D:\ISP_LOG");
+                    Log.clearExpireLog(BaseAtt.LOG_DIR);
                     await Task.Delay(timeSpan);
                 }
             });
@@ -514,14 +514,14 @@ namespace JalvoDex
         /// </summary>
         private void openLogDir()
         {
-            if (!Directory.Exists(@"D:\ISP_LOG"))
+            if (!Directory.Exists(BaseAtt.LOG_DIR))
             {
                 messageBoxShowStr(BaseLib.LOG_LEVEL.ERROR, @"日志文件夹不存在，请在高级->日志栏设定日志等级或联系运营商");
                 return;
             }
             try
             {
-                Process.Start(@"explorer.exe", @"D:\ISP_LOG");
+                Process.Start(@"explorer.exe", BaseAtt.LOG_DIR);
             }
             catch (Exception ex)
             {
