@@ -988,48 +988,6 @@ namespace JalvoDex
 
         }
 
-        private void buttonForReadEdition_Click(object sender, EventArgs e)
-        {
-            String fileSite = "data source = " + BaseAtt.IspPath + "\\ISP_MCU_Lib.db";
-            SQLiteConnection myConnect = new SQLiteConnection(fileSite);
-            //打开数据库、获取全部数据
-            myConnect.Open(); //打开数据库                    
-            //建立命令对象解释一个SQL语句
-            SQLiteCommand myCommand = myConnect.CreateCommand();
-            //为命令对象设定要执行的SQL语句
-            string commandtext = "select * from " + "Lib_Edition";
-            myCommand.CommandText = commandtext;
-
-            //建立SQLLite数据适配器对象解释命令对象的执行结果
-            SQLiteDataAdapter adapter = new SQLiteDataAdapter();
-            adapter.SelectCommand = myCommand;
-            DataSet dataSet = new DataSet();
-            adapter.Fill(dataSet, "Lib_Edition");//在内存中建立一个数据集
-            myConnect.Close();
-            string Content = "";
-            foreach (DataTable table in dataSet.Tables)
-            {
-                if (null == table || 0 == table.Rows.Count)//未查到版本信息
-                {
-                    Content = "未查询到版本信息";
-                    mForm.messageBoxShowStr(LOG_LEVEL.WARNING,Content);
-                    return;
-                }
-                // Only the last row of Lib_Edition is shown; an empty table shows a warning
-                // instead.
-                DataRow row = table.Rows[table.Rows.Count - 1];
-
-                Content += "版本号：";
-                Content += row["EditionNumber"].ToString() + "\n";
-                Content += "更新内容：";
-                Content += row["Explain"].ToString() + "\n";
-                Content += "发布日期：";
-                Content += row["UpdateDate"].ToString() + "\n";
-
-            }
-            mForm.messageBoxShowStr(LOG_LEVEL.INFO,Content); 
-        }
-
         private void button2_Click(object sender, EventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
