@@ -803,11 +803,11 @@ namespace JalvoDex
             var publishReleasewUrl = "";                                                           //反馈链接
             if (Tool_Field.Company == COMPANY_NAME.SOC)
             {
-                publishReleasewUrl = (FtpController.GetFileStr("ftp://www.vendor.example//Resources/ScAdr.cfg", 10000) ?? "").Replace("\r", "").Replace("\n", "");
+                publishReleasewUrl = FtpController.GetFileStr("ftp://www.vendor.example//Resources/ScAdr.cfg", 10000).Replace("\r", "").Replace("\n", "");
             }
             else if (Tool_Field.Company == COMPANY_NAME.RDS)
             {
-                publishReleasewUrl = (FtpController.GetFileStr("ftp://www.vendor.example//Resources/RdAdr.cfg", 10000) ?? "").Replace("\r", "").Replace("\n", "");
+                publishReleasewUrl = FtpController.GetFileStr("ftp://www.vendor.example//Resources/RdAdr.cfg", 10000).Replace("\r", "").Replace("\n", "");
             }
             Uri feedbackUri;
             if (publishReleasewUrl.Contains("http")

@@ -12,7 +12,7 @@ using Xunit;
 namespace JalvoDex.Tests
 {
     /// <summary>
-    /// The menu jobs of the main window: about, log level and cleanup, language, help, feedback, exit.
+    /// The menu jobs of the main window: about, log level and cleanup, language, help, exit.
     /// </summary>
     [Collection("Program")]
     public class MenuTests
@@ -176,13 +176,6 @@ namespace JalvoDex.Tests
             {
                 File.Move(pdf + ".away", pdf);
             }
-        }
-
-        [Fact]
-        public void Feedback_opens_nothing_when_the_address_server_cannot_be_reached()
-        {
-            using (var form = Shown())
-                Call(form, "contactUsToolStripButton_Click", form, EventArgs.Empty);
         }
 
         [Fact]

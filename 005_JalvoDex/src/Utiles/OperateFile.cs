@@ -78,7 +78,7 @@ namespace JalvoDex.Utiles
                 richTextBoxCode.Select(index * 3, selectLen[selectIndex.IndexOf(index)] * 3);
                 richTextBoxCode.SelectionColor = Color.Red;
             }
-            mForm.messageBoxShowStr(LOG_LEVEL.INFO, TranslationUtile.GetLanguage("嵌入完成!"), true);
+            mForm.messageBoxShowStr(LOG_LEVEL.INFO, "嵌入完成!", true);
         }
     }
 }
