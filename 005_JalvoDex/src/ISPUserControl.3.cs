@@ -799,23 +799,6 @@ namespace JalvoDex
         private void upadteApp()
         {
             Log.LOGI("update app is called.");
-            if (String.IsNullOrEmpty(richTextBoxForTimeWait.Text))
-            {
-                mForm.messageBoxShowStr(LOG_LEVEL.WARNING, "未设置RST时间");
-                return;
-            }
-            else
-            {
-                int time = 0;
-                int.TryParse(richTextBoxForTimeWait.Text, out time);
-                // The RST time is whole seconds and must be between 1 and 1000; text that does not
-                // parse becomes 0 and is rejected.
-                if (time <= 0 || time > 1000)
-                {
-                    mForm.messageBoxShowStr(LOG_LEVEL.WARNING, "RST时间设置不正确，建议设置在0-1000之间");
-                    return;
-                }
-            }
             #region 针对分频(芯片12M晶振)
             string portShow = comboBoxCOMx.Text;
             // When the port's display text contains a key in ICTypeSL, the timeout for that entry
@@ -986,80 +969,6 @@ namespace JalvoDex
                 mForm.messageBoxShowStr(LOG_LEVEL.INFO, "库更新完成IC的ROM的大小");
             }
 
-        }
-
-        private void buttonForReadEdition_Click(object sender, EventArgs e)
-        {
-            String fileSite = "data source = " + BaseAtt.IspPath + "\\ISP_MCU_Lib.db";
-            SQLiteConnection myConnect = new SQLiteConnection(fileSite);
-            //打开数据库、获取全部数据
-            myConnect.Open(); //打开数据库                    
-            //建立命令对象解释一个SQL语句
-            SQLiteCommand myCommand = myConnect.CreateCommand();
-            //为命令对象设定要执行的SQL语句
-            string commandtext = "select * from " + "Lib_Edition";
-            myCommand.CommandText = commandtext;
-
-            //建立SQLLite数据适配器对象解释命令对象的执行结果
-            SQLiteDataAdapter adapter = new SQLiteDataAdapter();
-            adapter.SelectCommand = myCommand;
-            DataSet dataSet = new DataSet();
-            adapter.Fill(dataSet, "Lib_Edition");//在内存中建立一个数据集
-            myConnect.Close();
-            string Content = "";
-            foreach (DataTable table in dataSet.Tables)
-            {
-                if (null == table || 0 == table.Rows.Count)//未查到版本信息
-                {
-                    Content = "未查询到版本信息";
-                    mForm.messageBoxShowStr(LOG_LEVEL.WARNING,Content);
-                    return;
-                }
-                // Only the last row of Lib_Edition is shown; an empty table shows a warning
-                // instead.
-                DataRow row = table.Rows[table.Rows.Count - 1];
-
-                Content += "版本号：";
-                Content += row["EditionNumber"].ToString() + "\n";
-                Content += "更新内容：";
-                Content += row["Explain"].ToString() + "\n";
-                Content += "发布日期：";
-                Content += row["UpdateDate"].ToString() + "\n";
-
-            }
-            mForm.messageBoxShowStr(LOG_LEVEL.INFO,Content); 
-        }
-
-        private void button2_Click(object sender, EventArgs e)
-        {
-            OpenFileDialog ofd = new OpenFileDialog();
-            ofd.Title = "请选择要导入的文件";
-            ofd.Multiselect = true;//为true表示可以选择多个文件，默认为false
-            ofd.Filter = "hex文件|*.hex|bin文件|*.bin";
-            ofd.FilterIndex = 1;
-            ofd.RestoreDirectory = true;
-            if (DialogResult.OK == ofd.ShowDialog())
-            {
-                richTextBoxForListData.Text = "";
-                richTextBoxForListAddr.Text = "";
-                string filePath = ofd.FileName; //可选择多个文件
-                richTextBoxDataFilePath.Text = filePath;
-                string fileName = ofd.SafeFileName;
-                FileStream Fs = new FileStream(filePath, FileMode.Open,
-                    FileAccess.Read);
-                // The chosen filter decides the parser, not the file's extension.
-                if (ofd.FilterIndex == 2)
-                {
-                    ReadBinFile(Fs, richTextBoxForListAddr, richTextBoxForListData, DataHex);
-                }
-                else if (ofd.FilterIndex == 1)
-                {
-                    ReadHexFile(Fs, richTextBoxForListAddr, richTextBoxForListData, DataHex);
-                }
-
-                Fs.Close();
-
-            }
         }
 
         #endregion
