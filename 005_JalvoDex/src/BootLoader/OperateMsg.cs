@@ -211,10 +211,8 @@ namespace JalvoDex.BootLoader
                                 DataBuff.AddRange(temp);
                             else
                             {
-                                for (int j = 0; j < temp.Length; j++)
-                                {
-                                    DataBuff.Add(temp[temp.Length - 1 - j]);
-                                }
+                                // Little-endian: the value's bytes lowest first, before the zero padding.
+                                DataBuff.InsertRange(DataBuff.Count - (BLC.userConfig.SendDataFrame[i].Len - temp.Length), Enumerable.Reverse(temp));
                             }
                         }
                         else

@@ -49,11 +49,7 @@ namespace JalvoDex.Const
         /// </summary>
         public static string templateAddress_Xiaomi = BaseAtt.cfgFolderPath + "/CFG/TemplateFile/" + processTemplateTableName_Xiaomi + ".ini";
 
-        /// <summary>
-        /// Built from TuYa_OTA rather than processTemplateTableName_Tuya; both hold "TuYa_OTA", so
-        /// the file name is TuYa_OTA.ini either way.
-        /// </summary>
-        public static string templateAddress_Tuya = BaseAtt.cfgFolderPath + "/CFG/TemplateFile/" + TuYa_OTA + ".ini";
+        public static string templateAddress_Tuya = BaseAtt.cfgFolderPath + "/CFG/TemplateFile/" + processTemplateTableName_Tuya + ".ini";
 
         public static string templateAddress_SOC_92 = BaseAtt.cfgFolderPath + "/CFG/TemplateFile/" + processTemplateTableName_SOC_92 + ".ini";
 
