@@ -1,8 +1,9 @@
 #!/usr/bin/env python3
 """Stand-in for a microcontroller (a device the project cannot have here), used for tests
-and for trying the program. It answers JalvoDex's ISP protocol on a pseudo-terminal that
-a link named like a Windows port (COM7) points to. Mono needs libptyshim.so (ptyshim.c)
-preloaded to open the pty as a serial port. Python 3 standard library only.
+and for trying the program. It answers JalvoDex's ISP protocol, or with --bootloader a
+BootLoader template's protocol, on a pseudo-terminal that a link named like a Windows port
+(COM7) points to. Mono needs libptyshim.so (ptyshim.c) preloaded to open the pty as a
+serial port. Python 3 standard library only.
 
 Frames follow 005_JalvoDex/src/ISP/OperateMsg.cs:
   PC -> device (SendOneCMD, :53-210): 68 CMD LenH LenL payload SUM 16, head and tail fixed
@@ -12,7 +13,7 @@ Frames follow 005_JalvoDex/src/ISP/OperateMsg.cs:
 Memory starts erased (0xFF); the dump runs from the lowest to the highest written address
 with gaps 0xFF.
 """
-import argparse, os, select, signal, sys, tty
+import argparse, base64, json, os, select, signal, sys, tty
 
 SECTOR = 512  # OperateMsg.getSector: numBitEarse
 
@@ -122,6 +123,158 @@ class Isp(Chip):
         return self.frame(0xDF, b"\x04")
 
 
+class Bootloader(Chip):
+    """BootLoader protocol of a template (a UserConfig as JSON, CFG/TemplateFile/*.ini):
+    a received signal (customSignal SendMsg) is answered with its ReceiverMsg; a data frame
+    built as BootLoader/OperateMsg.cs DataPackSendOne builds it from sendDataFrame is checked
+    (fixed fields, packet number, checksum), stored, and answered with the ReceiverMsg of the
+    send-data row. Anything else gets no answer."""
+
+    # field names and choices as stored: the Chinese keys, or their English texts (LanguageDB)
+    NAMES = {"帧头": "fixed", "Header": "fixed", "版本": "fixed", "Version": "fixed",
+             "命令": "fixed", "Command": "fixed", "包序列号": "seq", "Packet number": "seq",
+             "包序列号反码": "nseq", "Packet number complement": "nseq",
+             "包偏移量": "off", "Packet offset": "off", "数据长度": "len", "Data length": "len",
+             "数据": "data", "Data": "data", "校验和": "check", "Checksum": "check"}
+    SEND_DATA = ("发送数据", "Send data")
+    BIG = ("大端", "Big-endian")
+
+    def __init__(self, a):
+        super().__init__(a)
+        with open(a.bootloader, encoding="utf-8-sig") as f:
+            cfg = json.load(f)
+        hx = lambda t: bytes.fromhex(t or "")
+        self.signals, self.ack = [], b""
+        for row in cfg.get("customSignal") or []:
+            if row["SignalName"] in self.SEND_DATA:
+                self.ack = hx(row["ReceiverMsg"])
+            elif hx(row["SendMsg"]):
+                self.signals.append((row["SignalName"], hx(row["SendMsg"]), hx(row["ReceiverMsg"])))
+        self.fields = [(self.NAMES.get(f["name"], "fixed"), f["len"], f["data"] or "") for f in cfg["sendDataFrame"]]
+        self.count = self.ptr = 0  # frames stored; write pointer when no offset or number field
+
+    @staticmethod
+    def width(v, n):
+        """A number field as the PC writes it: big-endian when its bytes fit in n, else the
+        low n bytes, lowest first."""
+        b = v.to_bytes(max(1, (v.bit_length() + 7) // 8), "big")
+        return b.rjust(n, b"\0") if n >= len(b) else b[::-1][:n]
+
+    def checksum(self, kind, payload, head, n):
+        if kind in ("数据累加和校验", "Data byte sum"):
+            v = sum(payload)
+        elif kind in ("数据CRC16-XMODEM", "Data CRC16-XMODEM"):
+            v = 0
+            for b in payload:
+                v ^= b << 8
+                for _ in range(8):
+                    v = (v << 1 ^ 0x1021 if v & 0x8000 else v << 1) & 0xFFFF
+        elif kind in ("帧数据累加求余校验", "Frame byte sum mod 256"):
+            v = sum(head) & 0xFF
+        elif kind in ("CRC32校验", "CRC32"):  # CRC-32/MPEG-2
+            v = 0xFFFFFFFF
+            for b in payload:
+                v ^= b << 24
+                for _ in range(8):
+                    v = (v << 1 ^ 0x04C11DB7 if v & 0x80000000 else v << 1) & 0xFFFFFFFF
+        else:
+            v = 0
+        return (v % (1 << 8 * n)).to_bytes(n, "big")
+
+    def frame(self, b, rest=False):
+        """Parses a data frame at the start of b: (length, values, payload), None when more
+        bytes are needed, False when b does not start a frame. With rest (the line went quiet)
+        a frame without a length field may carry less data than the field's Len (a last
+        frame without padding)."""
+        i, v, payload = 0, {}, b""
+        for j, (kind, n, data) in enumerate(self.fields):
+            if kind == "data":
+                after = [m for k, m, _ in self.fields[j + 1:]]
+                kinds = [k for k, _, _ in self.fields[j + 1:]]
+                tail = sum(after[:kinds.index("check") + 1]) if "check" in kinds else sum(after)
+                n = v.get("len", max(0, min(n, len(b) - i - tail)) if rest else n)
+            elif kind == "check":
+                if len(b) < i + n:
+                    return None
+                if b[i:i + n] != self.checksum(data, payload, b[:i], n):
+                    self.log("bad checksum %s" % b[i:i + n].hex(" ").upper())
+                    return len(b[:i + n]), None, None
+                return i + n, v, payload
+            if len(b) < i + n:
+                return None if kind != "fixed" or bytes.fromhex(data)[:len(b) - i] == b[i:] else False
+            f = b[i:i + n]
+            if kind == "fixed" and f != bytes.fromhex(data):
+                return False
+            if kind == "len":
+                base, _, order = data.rpartition("+")
+                v["len"] = int.from_bytes(f, "big" if order in self.BIG else "little") - int(base or "0", 16)
+            elif kind in ("seq", "nseq", "off"):
+                v[kind] = (f, int(data or "0", 16))
+            elif kind == "data":
+                payload = f
+            i += n
+        return i, v, payload
+
+    def store(self, v, payload):
+        """Stores the payload; returns False for a frame out of order."""
+        full = next((n for kind, n, _ in self.fields if kind == "data"), len(payload))
+        at = self.count
+        if "seq" in v or "nseq" in v:
+            f, start = v.get("seq", v.get("nseq"))
+            make = (lambda k: self.width(start + k, len(f))) if "seq" in v else \
+                   (lambda k: self.width(~(start + k) & 0xFFFFFFFF, len(f)))
+            at = next((k for k in (self.count, self.count - 1) if k >= 0 and make(k) == f), None)
+            if at is None or ("seq" in v and "nseq" in v and
+                              self.width(~(start + at) & 0xFFFFFFFF, len(v["nseq"][0])) != v["nseq"][0]):
+                return False
+        if "off" in v:
+            addr = int.from_bytes(v["off"][0], "big")
+        elif "seq" in v or "nseq" in v:
+            addr = self.a.base + at * full
+        else:
+            addr = self.ptr
+        for k, x in enumerate(payload):
+            self.mem[addr + k] = x
+        self.ptr = addr + len(payload)
+        self.count = max(self.count, at + 1)
+        return True
+
+    def idle(self):
+        """The line went quiet: what is left is a short last frame or is skipped."""
+        return self.feed(b"", True)
+
+    def feed(self, data, rest=False):
+        self.buf += data
+        out = []
+        while self.buf:
+            b = bytes(self.buf)
+            sig = next((s for s in self.signals if b.startswith(s[1])), None)
+            if sig:
+                del self.buf[:len(sig[1])]
+                self.log("rx %s: %s" % (sig[0], sig[1].hex(" ").upper()))
+                if sig[2]:
+                    self.dump()
+                    out.append(sig[2])
+                continue
+            f = self.frame(b, rest)
+            if not rest and (f is None or any(s[1].startswith(b) for s in self.signals)):
+                break  # wait for the rest
+            if not f:
+                self.log("skip %02X" % self.buf.pop(0))
+                continue
+            n, v, payload = f
+            del self.buf[:n]
+            if v is None or not self.store(v, payload):
+                self.log("rx frame refused: %s .." % b[:12].hex(" ").upper())
+                continue
+            self.log("rx frame %d: %d bytes at %X" % (self.count, len(payload), self.ptr - len(payload)))
+            self.dump()
+            out.append(self.ack)
+        for r in out:
+            self.log(("unsent " if self.a.silent else "tx ") + r.hex(" ").upper())
+        return out
+
+
 def model_bytes(model):
     """The PC reads the A3 payload as hex text (OperateMsg.cs:595), so only a model made of
     hex digits can be carried; anything else is answered with an empty payload, which makes
@@ -132,7 +285,7 @@ def model_bytes(model):
         return b""
 
 
-PROTOCOLS = {"isp": Isp}  # a bootloader class can be added here and chosen by an option
+PROTOCOLS = {"isp": Isp, "bootloader": Bootloader}
 
 
 def main():
@@ -150,9 +303,11 @@ def main():
     ap.add_argument("--bad-checksum", action="store_true", help="wrong value in the 0x07 reply")
     ap.add_argument("--silent", action="store_true", help="never answer")
     ap.add_argument("--quiet", action="store_true", help="no log on stderr")
+    ap.add_argument("--bootloader", metavar="TEMPLATE.ini",
+                    help="answer the BootLoader protocol of this template instead of ISP")
     a = ap.parse_args()
 
-    chip = PROTOCOLS["isp"](a)
+    chip = PROTOCOLS["bootloader" if a.bootloader else "isp"](a)
     master, slave = os.openpty()  # the slave stays open here so the master never sees EOF
     tty.setraw(slave)
     link = os.path.join(a.dir, a.port)
