@@ -668,63 +668,6 @@ namespace JalvoDex
                 CheckTextSend(richTextBoxAnswer8, e, 18);
             }
         }
-        private void CheckTextSend(RichTextBox x, EventArgs e, int y)
-        {
-            // flagClear is set by a backspace key press and skips one reformat, so a deletion is
-            // not undone at once by regrouping.
-            if (flagClear == false)
-            {
-                int i = x.SelectionStart;
-                // Only text made of hex digits and spaces is accepted into OldStr, with the spaces
-                // stripped. Any other input is replaced below by the last accepted value, which
-                // rejects the keystroke.
-                if (System.Text.RegularExpressions.Regex.Match(x.Text, @"^[1234567890abcdefABCDEF ]*$").Success)
-                {
-                    OldStr[y] = new System.Text.RegularExpressions.Regex("[\\s]+").Replace(x.Text, "");
-                }
-                char[] a = OldStr[y].ToCharArray();
-                string bb = "";
-                // Rebuilds the text as pairs, each followed by a space. For example, "ABCDE"
-                // becomes "AB CD E".
-                for (int i1 = 0; i1 < a.Length; i1++)
-                {
-                    if (i1 == 0)
-                    {
-                        bb = Convert.ToString(a[i1]);
-                    }
-                    else if (i1 % 2 == 1)
-                    {
-                        bb += Convert.ToString(a[i1]) + " ";
-                    }
-                    else
-                    {
-                        bb += Convert.ToString(a[i1]);
-                    }
-                }
-                x.Text = bb;
-                // Restores the caret in the regrouped text, where each byte takes three
-                // characters. The caret moves forward by 0, 1 or 2 depending on its place within
-                // the triple, so it lands after the typed digit rather than before the space that
-                // was inserted.
-                if (i % 3 == 1)
-                {
-                    x.SelectionStart = i;
-                }
-                else if (i % 3 == 2)
-                {
-                    x.SelectionStart = i + 1;
-                }
-                else
-                {
-                    x.SelectionStart = i + 2;
-                }
-            }
-            else
-            {
-                flagClear = false;
-            }
-        }
-
         private void richTextCMD1_KeyPress(object sender, KeyPressEventArgs e)
         {
             // Character 8 is backspace.

@@ -214,6 +214,8 @@ namespace JalvoDex
             this.dataGridViewSignal.Dock = System.Windows.Forms.DockStyle.Left;
             this.dataGridViewSignal.Name = "dataGridViewSignal";
             this.dataGridViewSignal.Size = new System.Drawing.Size(560, 300);
+            this.dataGridViewSignal.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dataGridViewSignal_CellBeginEdit);
+            this.dataGridViewSignal.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewSignal_CellEndEdit);
             // 
             // panelFig
             // 
