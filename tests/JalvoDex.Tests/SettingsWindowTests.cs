@@ -133,6 +133,8 @@ namespace JalvoDex.Tests
                     Menu(form, "烧录设置");
                     var win = form.bootLoaderBurnSet;
                     Field<ComboBox>(win, "comboBoxForType").SelectedIndex = 0;
+                    win.GetType().GetMethod("comboBoxForType_SelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(win, new object[] { win, EventArgs.Empty });
+                    Assert.NotEqual(0, form.userConfig.CustomSignal.Rows.Count);
                     Field<TextBox>(win, "textBoxAddBegin").Text = "500";
                     Field<TextBox>(win, "textBoxAddEnd").Text = "400";
                     Assert.Contains(Ok(win), s => s.Contains("结束地址不可小于等于起始地址"));

@@ -49,6 +49,7 @@ namespace JalvoDex.set
             this.comboBoxForType.Name = "comboBoxForType";
             this.comboBoxForType.Size = new System.Drawing.Size(200, 21);
             this.comboBoxForType.TabIndex = 0;
+            this.comboBoxForType.SelectionChangeCommitted += new System.EventHandler(this.comboBoxForType_SelectionChangeCommitted);
             // labelAddBegin
             this.labelAddBegin.Location = new System.Drawing.Point(20, 58);
             this.labelAddBegin.Name = "labelAddBegin";

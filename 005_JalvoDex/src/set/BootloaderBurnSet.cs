@@ -10,7 +10,7 @@ namespace JalvoDex.set
     /// 烧录设置 (BootLoader): the template name, the hex begin/end addresses (an empty end address
     /// is stored as 0, not set), the reply wait time and retries, the receive delay, loop send,
     /// padding with its fill bytes, and the upgrade file length (BaseAtt.appDLen, set on change).
-    /// Loading a template's contents is the burn's job; only its name is stored here.
+    /// Choosing a template has the panel apply it; the fields then show its values.
     /// </summary>
     public partial class BootloaderBurnSet : TX.Framework.WindowUI.Forms.MainForm
     {
@@ -26,8 +26,17 @@ namespace JalvoDex.set
         private void BootloaderBurnSet_Load(object sender, EventArgs e)
         {
             LanguageSwitch();
-            UserConfig userConfig = ISPBootLoaderUserControl.userConfig;
             comboBoxForType.Items.AddRange(Tool_Field.Company == COMPANY_NAME.RDS ? BootLoaderTemplate.RDSList : BootLoaderTemplate.SOCList);
+            showConfig();
+            upgradeFileLenComboBox.SelectedIndex = UPGRADE_DATA_LEN.HIGH64 == BaseAtt.appDLen ? 0 : 1;
+        }
+
+        /// <summary>
+        /// 显示配置: the template and the fields as userConfig holds them.
+        /// </summary>
+        private void showConfig()
+        {
+            UserConfig userConfig = ISPBootLoaderUserControl.userConfig;
             comboBoxForType.SelectedItem = TranslationUtile.GetLanguage(userConfig.TemplateName);
             textBoxAddBegin.Text = userConfig.BeginAddress.ToString("X");
             textBoxAddEnd.Text = 0 == userConfig.EndAddress ? "" : userConfig.EndAddress.ToString("X");
@@ -37,7 +46,15 @@ namespace JalvoDex.set
             checkBoxCoiledSend.Checked = userConfig.CoiledSend;
             checkBoxPadding.Checked = userConfig.Padding;
             textBoxFillData.Text = null == userConfig.FillData ? "" : Methods.ByteTo16Str(userConfig.FillData).Trim();
-            upgradeFileLenComboBox.SelectedIndex = UPGRADE_DATA_LEN.HIGH64 == BaseAtt.appDLen ? 0 : 1;
+        }
+
+        /// <summary>
+        /// 选择模板: the panel applies it (a template that needs a login asks for it first).
+        /// </summary>
+        private void comboBoxForType_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            ISPBootLoaderUserControl.loadTemplate(comboBoxForType.Text);
+            showConfig();
         }
 
         /// <summary>
@@ -142,7 +159,6 @@ namespace JalvoDex.set
                 return;
             }
             UserConfig userConfig = ISPBootLoaderUserControl.userConfig;
-            userConfig.TemplateName = comboBoxForType.Text;
             userConfig.BeginAddress = (uint)begin;
             userConfig.EndAddress = (uint)end;
             userConfig.SignalAwaitTime = (uint)numericSignalAwaitTime.Value;
