@@ -47,6 +47,12 @@ namespace JalvoDex
         /// </summary>
         private void bootLoaderUpdateApp()
         {
+            // The Dalbera template burns only while its user is logged in.
+            if (!burning && BootLoaderTemplate.Dalbera.Equals(userConfig.TemplateName) && !DalberaLogin)
+            {
+                mForm.UserLoginWin();
+                return;
+            }
             if (!burning && (!openSerial() || !loadFile(userConfig.FilePath)))
                 return;
             bootLoaderBurn.updateApp(!burning);

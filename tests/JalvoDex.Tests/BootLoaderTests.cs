@@ -177,6 +177,9 @@ namespace JalvoDex.Tests
 
                 form.ToolStripButton1.PerformClick();
                 Assert.False(panel.DalberaLogin);
+                panel.GetType().GetMethod("bootLoaderUpdateApp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(panel, null);
+                Assert.False(panel.burning);
+                Assert.False(form.userLogin.IsDisposed);
             }
         }
     }
