@@ -13,13 +13,28 @@ namespace Disposition.LoadDisposition
     {
         private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
-            ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = false },
+            ContractResolver = new FieldResolver { IgnoreSerializableAttribute = false },
             TypeNameHandling = TypeNameHandling.Objects,
             Formatting = Formatting.Indented,
             // UserConfig.Equals compares values and expects another UserConfig, so the loop check
             // compares references.
             EqualityComparer = new SameObject(),
         };
+
+        /// <summary>
+        /// A table is stored as its rows, so an empty one would come back without its columns: it
+        /// is left out, and its getter builds it again.
+        /// </summary>
+        private class FieldResolver : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
+            {
+                JsonProperty property = base.CreateProperty(member, memberSerialization);
+                if (property.PropertyType == typeof(System.Data.DataTable))
+                    property.ShouldSerialize = o => { var t = property.ValueProvider.GetValue(o) as System.Data.DataTable; return null != t && t.Rows.Count > 0; };
+                return property;
+            }
+        }
 
         private class SameObject : System.Collections.IEqualityComparer
         {

@@ -56,6 +56,11 @@ namespace JalvoDex.Tests
             Assert.True(config.Equals(back));
             Assert.Equal("BootLoader烧录", back.BurnTool);
 
+            var empty = new UserConfig();
+            empty.CustomSignal.Clear();
+            OperateDispositionFile.classToFile(path, empty);
+            Assert.Equal(4, (OperateDispositionFile.fileToClass(path) as UserConfig).CustomSignal.Columns.Count);
+
             Assert.Null(OperateDispositionFile.fileToClass(Path.Combine(dir, "missing.ini")));
             File.WriteAllText(path, "not json");
             Assert.Null(OperateDispositionFile.fileToClass(path));
