@@ -30,26 +30,6 @@ namespace JalvoDex.Tests
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
-        static string Repo()
-        {
-            string d = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(d, "stubs/device/device.py"))) d = Path.GetDirectoryName(d);
-            return d;
-        }
-
-        /// <summary>
-        /// Starts the device on a pty linked as COM7 in the temp data folder; returns when it is ready.
-        /// </summary>
-        Process Device(string template, string dump)
-        {
-            var p = Process.Start(new ProcessStartInfo("python3", string.Join(" ", new[] {
-                Path.Combine(Repo(), "stubs/device/device.py"), "--bootloader", folder.PathOf("CFG/TemplateFile/" + template),
-                "--dir", folder.Data, "--dump", dump, "--quiet" }.Select(a => "\"" + a + "\"")))
-            { UseShellExecute = false, RedirectStandardOutput = true });
-            Assert.StartsWith("READY", p.StandardOutput.ReadLine());
-            return p;
-        }
-
         /// <summary>
         /// Sets the port and the file, picks BootLoader burning and the template, presses burn and
         /// waits until the burn has ended.
@@ -84,26 +64,24 @@ namespace JalvoDex.Tests
         [Fact]
         public void A_file_is_burnt_with_the_tuya_template_and_the_device_holds_its_bytes()
         {
-            string file = folder.PathOf("app.bin"), dump = folder.PathOf("tuya.dump");
+            string file = folder.PathOf("app.bin");
             var data = new byte[1000];
             new Random(6).NextBytes(data);
             File.WriteAllBytes(file, data);
-            var device = Device("TuYa_OTA.ini", dump);
-            try
+            using (var device = new Device(folder.Data, "--bootloader \"" + folder.PathOf("CFG/TemplateFile/TuYa_OTA.ini") + "\""))
             {
                 using (var form = new MainForm())
                 {
                     form.Show();
                     Dialogs.Pump(200);
                     var panel = Burn(form, Path.Combine(folder.Data, "COM7"), file, BootLoaderTemplate.TuYa_OTA, c => { });
-                    Assert.Equal(data, File.ReadAllBytes(dump));
+                    Assert.Equal(data, File.ReadAllBytes(device.Dump));
                     Assert.Equal(2 + 4, form.toolStripProgressBar1.Maximum);
                     Assert.Equal(form.toolStripProgressBar1.Maximum, form.toolStripProgressBar1.Value);
                     Assert.Equal(FlowChartColor.UncheckedColor, StepColor(panel, 2));
                     Assert.Equal(BootLoaderTemplate.TuYa_OTA, form.userConfig.TemplateName);
                 }
             }
-            finally { device.Kill(); }
         }
 
         [Fact]
@@ -111,8 +89,7 @@ namespace JalvoDex.Tests
         {
             string file = folder.PathOf("app.bin");
             File.WriteAllBytes(file, new byte[300]);
-            var device = Device("SOC_ARM.ini", folder.PathOf("arm.dump"));
-            try
+            using (new Device(folder.Data, "--bootloader \"" + folder.PathOf("CFG/TemplateFile/SOC_ARM.ini") + "\""))
             {
                 using (var form = new MainForm())
                 {
@@ -133,7 +110,6 @@ namespace JalvoDex.Tests
                     Assert.Equal(1, form.toolStripProgressBar1.Value);
                 }
             }
-            finally { device.Kill(); }
         }
 
         [Fact]

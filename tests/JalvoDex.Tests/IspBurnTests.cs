@@ -36,31 +36,6 @@ namespace JalvoDex.Tests
         // 300 bytes at 0x0100: two data frames of the SIM51 row (DataLength 256)
         static readonly byte[] Code = Enumerable.Range(0, 300).Select(i => (byte)(i * 7 + 1)).ToArray();
 
-        sealed class Device : IDisposable
-        {
-            readonly Process process;
-            public readonly string Dump = Path.Combine(Path.GetTempPath(), "JalvoDexChip." + Guid.NewGuid().ToString("N"));
-
-            public Device(string options = "")
-            {
-                string root = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(root, "stubs", "device", "device.py"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-                process = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "device", "device.py") + "\" --quiet --dir \""
-                    + Environment.CurrentDirectory + "\" --dump \"" + Dump + "\" " + options) { UseShellExecute = false, RedirectStandardOutput = true });
-                Assert.StartsWith("READY COM7", process.StandardOutput.ReadLine());
-            }
-
-            [System.Runtime.InteropServices.DllImport("libc")]
-            static extern int kill(int pid, int signal);
-
-            public void Dispose()
-            {
-                kill(process.Id, 15); // SIGTERM: the device removes its link
-                process.WaitForExit();
-                File.Delete(Dump);
-            }
-        }
-
         static T Field<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
@@ -105,7 +80,7 @@ namespace JalvoDex.Tests
         public void A_hex_file_burns_through_the_panel_into_the_chip_and_fills_the_progress_bar()
         {
             string hex = HexFile();
-            using (var device = new Device())
+            using (var device = new Device(Environment.CurrentDirectory))
             using (var form = new MainForm())
             {
                 form.Show();
@@ -134,7 +109,7 @@ namespace JalvoDex.Tests
             string hex = HexFile();
             try
             {
-                using (var device = new Device())
+                using (var device = new Device(Environment.CurrentDirectory))
                 using (var form = new MainForm("{\"BurnInfo\":{\"FilePath\":\"" + hex + "\",\"ICType\":\"SIM51\",\"AutoBurn\":true},\"Language\":0}"))
                 {
                     form.userConfig.COMPort = "";
@@ -157,7 +132,7 @@ namespace JalvoDex.Tests
         public void A_wrong_checksum_reply_ends_the_burn_at_the_time_limit_with_the_sum_check_error()
         {
             string hex = HexFile();
-            using (var device = new Device("--bad-checksum"))
+            using (var device = new Device(Environment.CurrentDirectory, "--bad-checksum"))
             using (var form = new MainForm())
             {
                 form.Show();

@@ -51,6 +51,35 @@ namespace JalvoDex.Tests
         }
     }
 
+    /// <summary>
+    /// The device stand-in (stubs/device/device.py): a chip on a pty linked as COM7 in dir, keeping
+    /// what is burnt in Dump; the test host preloads the pty shim (see the test project).
+    /// </summary>
+    public sealed class Device : IDisposable
+    {
+        readonly Process process;
+        public readonly string Dump = Path.Combine(Path.GetTempPath(), "JalvoDexChip." + Guid.NewGuid().ToString("N"));
+
+        public Device(string dir, string options = "")
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "stubs", "device", "device.py"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            process = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "device", "device.py") + "\" --quiet --dir \""
+                + dir + "\" --dump \"" + Dump + "\" " + options) { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.StartsWith("READY COM7", process.StandardOutput.ReadLine());
+        }
+
+        [System.Runtime.InteropServices.DllImport("libc")]
+        static extern int kill(int pid, int signal);
+
+        public void Dispose()
+        {
+            kill(process.Id, 15); // SIGTERM: the device removes its link
+            process.WaitForExit();
+            File.Delete(Dump);
+        }
+    }
+
     [CollectionDefinition("Program")]
     public class ProgramCollection : ICollectionFixture<ProgramFolder> { }
 

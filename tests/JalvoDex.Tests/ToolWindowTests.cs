@@ -289,13 +289,8 @@ namespace JalvoDex.Tests
         [Fact]
         public void Custom_send_goes_through_the_panel_port_to_the_device_and_shows_its_reply()
         {
-            // stubs/device/device.py: a chip on a pty linked as COM7 (the test host preloads its shim)
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "stubs", "device", "device.py"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-            var device = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "device", "device.py") + "\" --quiet --dir \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            try
+            using (new Device(dir))
             {
-                Assert.StartsWith("READY", device.StandardOutput.ReadLine());
                 using (var form = Start())
                 {
                     form.userConfig.COMPort = Path.Combine(dir, "COM7");
@@ -326,10 +321,6 @@ namespace JalvoDex.Tests
                     w.Dispose();
                     form.ISPBootLoaderUserControl.closeSerialPort();
                 }
-            }
-            finally
-            {
-                device.Kill();
             }
         }
     }
