@@ -108,7 +108,7 @@ namespace JalvoDex.BootLoader
         private void UpdataWork()
         {
             // SendMsg works as a busy flag: a burn started while another is running returns at
-            // once, and the finally block releases it.
+            // once; this burn's finally block releases it.
             if (ISPBootLoaderUserControl.SPO.SendMsg > 0)
             {
                 ISPBootLoaderUserControl.SPO.IspOrBoot = 0;
