@@ -135,7 +135,10 @@ namespace JalvoDex
         {
             dataGridViewSignal.ClearSelection();
             if (row >= 0 && row < dataGridViewSignal.Rows.Count)
+            {
+                dataGridViewSignal.CurrentCell = dataGridViewSignal.Rows[row].Cells[0];
                 dataGridViewSignal.Rows[row].Selected = true;
+            }
         }
 
         /// <summary>

@@ -85,6 +85,54 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void A_start_and_end_address_send_that_range_and_log_its_size()
+        {
+            string file = folder.PathOf("app.bin");
+            var data = new byte[1500];
+            new Random(13).NextBytes(data);
+            File.WriteAllBytes(file, data);
+            ProgramFolder.StartLog();
+            using (var device = new Device(folder.Data, "--bootloader \"" + folder.PathOf("CFG/TemplateFile/SOC_92.ini") + "\""))
+            {
+                using (var form = new MainForm())
+                {
+                    form.Show();
+                    Dialogs.Pump(200);
+                    var panel = Burn(form, Path.Combine(folder.Data, "COM7"), file, BootLoaderTemplate.sOC_92, c =>
+                    {
+                        c.BeginAddress = 0x40;
+                        c.EndAddress = 0x140;
+                    });
+                    Assert.Equal(data.Skip(0x40).Take(0x100).ToArray(), File.ReadAllBytes(device.Dump));
+                    var log = Field<RichTextBox>(panel, "richTextBoxLog");
+                    for (var until = DateTime.Now.AddSeconds(5); !log.Text.Contains("更新代码量") && DateTime.Now < until; ) Dialogs.Pump(50);
+                    Assert.Contains("更新代码量:256Byte", log.Text);
+                }
+            }
+            log4net.LogManager.ResetConfiguration();
+        }
+
+        [Fact]
+        public void A_step_chosen_in_the_flow_chart_is_the_signal_that_is_deleted()
+        {
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Dialogs.Pump(200);
+                var panel = form.ISPBootLoaderUserControl;
+                Field<ComboBox>(panel, "comboBoxTool").SelectedIndex = 1;
+                panel.loadTemplate(BootLoaderTemplate.sOC_92);
+                Dialogs.Pump(300);
+                var step = Field<Panel>(panel, "panelFig").Controls.Cast<Control>().SelectMany(r => r.Controls.Cast<Control>())
+                    .OfType<OrderFigLabel>().Single(l => l.Id == 1);
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(step, new object[] { EventArgs.Empty });
+                Field<ToolStripMenuItem>(panel, "deleteSignalToolStripMenuItem").PerformClick();
+                Assert.Equal(new[] { "握手", "发送数据", "复位运行" },
+                    form.userConfig.CustomSignal.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["SignalName"]).ToArray());
+            }
+        }
+
+        [Fact]
         public void A_signal_the_device_does_not_answer_ends_the_burn_after_its_tries()
         {
             string file = folder.PathOf("app.bin");

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using log4net;
-using log4net.Config;
 using Xunit;
 
 namespace JalvoDex.Tests
@@ -24,8 +23,7 @@ namespace JalvoDex.Tests
     {
         public IspBurnTests()
         {
-            GlobalContext.Properties["LOG_DIR"] = BaseLib.BaseAtt.LOG_DIR;
-            XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
+            ProgramFolder.StartLog();
         }
 
         public void Dispose()

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using BaseLib;
 using log4net;
-using log4net.Config;
 using Xunit;
 
 namespace JalvoDex.Tests
@@ -51,8 +50,7 @@ namespace JalvoDex.Tests
         [Fact]
         public void The_log_level_menu_stops_and_starts_writing()
         {
-            GlobalContext.Properties["LOG_DIR"] = BaseAtt.LOG_DIR;
-            XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
+            ProgramFolder.StartLog();
             try
             {
                 using (var form = Shown())

@@ -30,6 +30,13 @@ namespace JalvoDex.Tests
 
         public string PathOf(string relative) { return Path.Combine(Data, relative); }
 
+        /// <summary>The run log goes through log4net's levels: this sets it up as the program does at start.</summary>
+        public static void StartLog()
+        {
+            log4net.GlobalContext.Properties["LOG_DIR"] = BaseLib.BaseAtt.LOG_DIR;
+            log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
+        }
+
         static void Copy(string from, string to)
         {
             Directory.CreateDirectory(to);

@@ -153,7 +153,7 @@ namespace JalvoDex.BootLoader
                     OutPutLog.LOGI(TranslationUtile.GetLanguage("更新成功"));
                     TimeSpan sp = DateTime.Now.Subtract(timeUpdateBefore);
                     OutPutLog.LOGI(TranslationUtile.GetLanguage("更新耗时:") + sp.ToString());
-                    OutPutLog.LOGI(TranslationUtile.GetLanguage("更新代码量:") + dataEnd().ToString() + "Byte");
+                    OutPutLog.LOGI(TranslationUtile.GetLanguage("更新代码量:") + (dataEnd() - userConfig.BeginAddress).ToString() + "Byte");
                 }
                 else
                 {
