@@ -319,8 +319,10 @@ namespace BaseLib
             DataLenth = (uint)MaxExtendedLinearAddress * 65536 + (uint)MaxStartAddrs - StartAddr + MaxLenth;//注意点计算GB16部分的长度
 
             m_hashTable = new Hashtable();
-            // A fresh byte array is all zeros, so gaps and the leading fill hold 0x00.
+            // The leading fill and the gaps between records hold 0xFF, the erased value of flash.
             MyHexData = new byte[DataLenth];
+            for (int i = 0; i < MyHexData.Length; i++)
+                MyHexData[i] = 0xFF;
         }
 
         public bool bNewExtendedLinearAddressRecord = false;

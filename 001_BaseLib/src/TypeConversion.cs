@@ -168,7 +168,7 @@ namespace BaseLib
             byte[] bt = null;
             if (string.IsNullOrEmpty(character))
                 return bt;
-            bt = StrToHexByte(Asc(character).ToString());
+            bt = StrToHexByte(Asc(character).ToString("x"));
             return bt;
         }
 
@@ -304,7 +304,7 @@ namespace BaseLib
         {
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)
-                hexString += " ";
+                hexString = "0" + hexString;
             byte[] returnBytes = new byte[hexString.Length / 2];
 
             for (int i = 0; i < returnBytes.Length; i++)
@@ -322,7 +322,7 @@ namespace BaseLib
         {
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)
-                hexString += " ";
+                hexString = "0" + hexString;
             byte[] returnBytes = new byte[hexString.Length / 2];
 
             for (int i = 0; i < returnBytes.Length; i++)

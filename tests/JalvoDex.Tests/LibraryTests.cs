@@ -27,6 +27,13 @@ namespace JalvoDex.Tests
             Assert.Equal(new byte[] { 0x12, 0xAB }, TypeConversion.StrToHexByte("12 AB"));
             Assert.Equal(new byte[] { 0x01, 0xFF }, TypeConversion._16strToHex("01 ff"));
             Assert.Equal(0x5A, TypeConversion.strToHexByte1("5A"));
+            // Odd-length text has its leading zero left off; a character gives its own code.
+            Assert.Equal(new byte[] { 0x01, 0x23 }, TypeConversion.StrToHexByte("123"));
+            Assert.Equal(0x0A, TypeConversion.strToHexByte1("a"));
+            Assert.Equal(new byte[] { 0x0A }, TypeConversion.decimalIntlToByteArr(10));
+            Assert.Equal(new byte[] { 0x04, 0xD2 }, TypeConversion.decimalStrlToByteArr("1234"));
+            Assert.Equal(new byte[] { 0x02 }, TypeConversion.charToByte("\x02"));
+            Assert.Equal(new byte[] { 0x41 }, TypeConversion.charToByte("A"));
             Assert.Equal("255", TypeConversion.HexadecimalTodecimal("FF"));
             Assert.Equal("ff", TypeConversion.decimalStrToHexStr("255"));
             Assert.Equal("", TypeConversion.decimalStrToHexStr("-3"));
@@ -39,14 +46,21 @@ namespace JalvoDex.Tests
         [Fact]
         public void HexParse_reads_a_good_file_and_names_the_line_with_a_bad_checksum()
         {
-            string good = TempFile(".hex"), bad = TempFile(".hex");
+            string good = TempFile(".hex"), bad = TempFile(".hex"), gap = TempFile(".hex");
             File.WriteAllText(good, ":020000040000FA\n:0400000001020304F2\n:00000001FF\n");
+            // Two bytes at 0x0802 and two at 0x0806: the fill from 0x0800 and the gap hold 0xFF.
+            File.WriteAllText(gap, ":020000040000FA\n:02080200AABB8F\n:02080600CCDD47\n:00000001FF\n");
             File.WriteAllText(bad, ":020000040000FA\n:0400000001020304F3\n:00000001FF\n");
 
             MyHex hex = HexParse.ParseHex(good);
             Assert.True(hex.bCorrectness);
             Assert.Equal(0u, hex.StartAddr);
             Assert.Equal(new byte[] { 1, 2, 3, 4 }, hex.MyHexData);
+
+            MyHex filled = HexParse.ParseHex(gap);
+            Assert.True(filled.bCorrectness);
+            Assert.Equal(0x800u, filled.StartAddr);
+            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xAA, 0xBB, 0xFF, 0xFF, 0xCC, 0xDD }, filled.MyHexData);
 
             MyHex wrong = HexParse.ParseHex(bad);
             Assert.False(wrong.bCorrectness);

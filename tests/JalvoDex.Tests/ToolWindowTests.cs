@@ -180,7 +180,7 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
-        public void Encryption_then_decryption_gives_the_file_back_and_the_64k_mode_writes_the_same()
+        public void Encryption_then_decryption_gives_the_file_back_and_so_does_the_64k_output()
         {
             string app = Hex("app.hex", 0, App), enc = Path.Combine(dir, "enc.hex"), dec = Path.Combine(dir, "dec.hex"), enc64 = Path.Combine(dir, "enc64.hex");
             using (var form = Start())
@@ -217,6 +217,10 @@ namespace JalvoDex.Tests
                     Directory.Delete(tool, true);
                 }
                 Assert.Equal(Read(enc), Read(enc64));
+                string dec64 = Path.Combine(dir, "dec64.hex");
+                Run(() => Call(w, "txButton7_Click"), enc64);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec64), m => m.Contains("解密成功!"));
+                Assert.Equal(App, Read(dec64).ToArray());
             }
         }
 

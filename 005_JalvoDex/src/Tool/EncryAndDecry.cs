@@ -291,7 +291,7 @@ namespace JalvoDex.Tool
                         string binPath = AppPath + "tool\\" + filepath + ".bin";
                         string hexPath = AppPath + "tool\\" + filepath + ".hex";
                         string toolPath = AppPath + "tool\\";
-                        string command = "srec_cat.exe \"" + filepath + ".bin\" -binary -offset -0x00000000 -o \"" + filepath + ".hex\" -intel";
+                        string command = "srec_cat.exe \"" + filepath + ".bin\" -binary -offset -0x00000000 -o \"" + filepath + ".hex\" -intel -Output_Block_Size 16";
                         FileControl.byteToBin(buffer, binPath);
                         Cmd cmd = new Cmd();
                         cmd.RunCmd(command, AppPath + "tool\\");
