@@ -382,7 +382,9 @@ namespace BaseLib
                 req.Method = WebRequestMethods.Ftp.GetFileSize;
                 // ContentLength is a long and is narrowed to int here. The method returns -1 on
                 // any failure, so callers cannot tell a failure from a real negative value.
-                int contentlen = (int)req.GetResponse().ContentLength;
+                WebResponse response = req.GetResponse();
+                int contentlen = (int)response.ContentLength;
+                response.Close();
                 return contentlen;
             }
             catch (Exception ex)
@@ -702,7 +704,7 @@ namespace BaseLib
         /// <summary>
         /// 根据select类型从服务器对应子路径下载文件
         /// </summary>
-        /// <param name="localPath">保存文件路径目录,需包含文件名</param>
+        /// <param name="localPath">保存文件的目录,文件以serverFileName命名</param>
         /// <param name="sa">下载目标目录</param>
         /// <param name="serverFileName"></param>
         public static void downLoadFile(string localPath, SELECT_AREA sa, string serverFileName)
@@ -796,6 +798,9 @@ namespace BaseLib
                 }
                 catch (Exception)
                 {
+                    // A failed transfer ends the upload here: the error goes to the caller and the
+                    // local file is kept.
+                    throw;
                 }
                 finally
                 {
@@ -810,26 +815,20 @@ namespace BaseLib
             reqFTP.RenameTo = filename;
             try
             {
-                try
-                {
-                    reqFTP.GetResponse();
-                }
-                catch (Exception ex)
-                {
-                    // If that check fails, the partial server file is deleted and the original
-                    // error is rethrown. If the delete itself throws, that error replaces the
-                    // original one.
-                    reqFTP = GetRequest(uri, username, password);
-                    reqFTP.Method = WebRequestMethods.Ftp.DeleteFile;
-                    reqFTP.GetResponse();
-                    throw ex;
-                }
+                reqFTP.GetResponse();
             }
-            finally
+            catch (Exception ex)
             {
-                // The local source file is deleted whether or not the server check passed.
-                fileinfo.Delete();
+                // If that check fails, the partial server file is deleted and the original
+                // error is rethrown. If the delete itself throws, that error replaces the
+                // original one.
+                reqFTP = GetRequest(uri, username, password);
+                reqFTP.Method = WebRequestMethods.Ftp.DeleteFile;
+                reqFTP.GetResponse();
+                throw ex;
             }
+            // The local source file is deleted only after the server check has passed.
+            fileinfo.Delete();
             reqFTP = null;
         }
         public static string updateFileName(string fileName)
@@ -1169,18 +1168,18 @@ namespace BaseLib
                 {
                     dir = subFile.Directory; //FileName ->目录名,str(value n-1)
                     string str = dir.Name;
-                    // Files directly inside a folder named FileName go to "/"-less targets named
-                    // after that folder.
+                    // Files directly inside a folder named FileName go to a server folder named
+                    // after that folder; UploadFile takes it as "/name/", after the host name.
                     if (FileName.Equals(str))
                     {
-                        UploadFile(subFile, str, FTP_SERVER_IP, FTP_USER_NAME, FTP_PWD);
+                        UploadFile(subFile, "/" + str + "/", FTP_SERVER_IP, FTP_USER_NAME, FTP_PWD);
                     }
                     else
                     {
                         // FileName is used as a regex pattern. The matched slice of the local full
                         // path, between FileName and the folder name, becomes the server target.
                         mc = System.Text.RegularExpressions.Regex.Match(array[i].FullName, FileName + "+.*" + str);
-                        UploadFile(subFile, mc.ToString(), FTP_SERVER_IP, FTP_USER_NAME, FTP_PWD);
+                        UploadFile(subFile, "/" + mc.ToString() + "/", FTP_SERVER_IP, FTP_USER_NAME, FTP_PWD);
                     }
                 }
                 else //目录

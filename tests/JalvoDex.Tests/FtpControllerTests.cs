@@ -124,6 +124,19 @@ namespace JalvoDex.Tests
             Directory.Delete(local, true);
         }
 
+        // The month folder cannot be made in a folder the server lacks, so the upload fails: the
+        // error reaches the caller and the local file stays.
+        [Fact]
+        public void A_failed_UploadFile_keeps_the_local_file()
+        {
+            string local = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(local, "payload");
+            Assert.ThrowsAny<WebException>(() => FtpController.UploadFile(new FileInfo(local), "/" + dir + "/none/", ftp.Host, U, P));
+            Assert.Equal("payload", File.ReadAllText(local));
+            Assert.Empty(Directory.GetFileSystemEntries(OnServer("")));
+            File.Delete(local);
+        }
+
         [Fact]
         public void MakeDir_and_delDir_make_and_remove_a_folder()
         {
