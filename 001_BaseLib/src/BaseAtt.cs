@@ -201,11 +201,11 @@ namespace BaseLib
             {
                 r = Encoding.UTF8;
             }
-            else if (ss.Length >= 3 && ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            else if (ss.Length >= 2 && ss[0] == 0xFE && ss[1] == 0xFF)
             {
                 r = Encoding.BigEndianUnicode;
             }
-            else if (ss.Length >= 3 && ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+            else if (ss.Length >= 2 && ss[0] == 0xFF && ss[1] == 0xFE)
             {
                 r = Encoding.Unicode;
             }
@@ -248,11 +248,11 @@ namespace BaseLib
                     charByteCounter--;
                 }
             }
-            // A trailing multi-byte lead with too few continuation bytes throws rather than
-            // returning false, so a truncated file raises from GetTextType and GetFileType.
+            // A trailing multi-byte lead with too few continuation bytes is not UTF-8, so an ANSI
+            // or truncated file gets the default encoding.
             if (charByteCounter > 1)
             {
-                throw new Exception("非预期的byte格式");
+                return false;
             }
             return true;
         }

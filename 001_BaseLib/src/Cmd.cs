@@ -32,6 +32,9 @@ namespace BaseLib
             proc.StartInfo.RedirectStandardInput = true;
             proc.StartInfo.RedirectStandardOutput = true;
             proc.Start();
+            // stderr is drained in the background (and dropped), so heavy error output cannot
+            // fill its pipe and stall the command.
+            proc.StandardError.ReadToEndAsync();
             if (!string.IsNullOrEmpty(path))
             {
                 // cd /d also switches drive, which a plain cd would not.
@@ -41,8 +44,7 @@ namespace BaseLib
             proc.StandardInput.WriteLine(cmd);
             // Without exit cmd.exe never ends its output, and ReadToEnd would block forever.
             proc.StandardInput.WriteLine("exit");
-            // Only stdout is read; stderr is redirected but never drained, so heavy error output
-            // can fill its pipe and stall the command.
+            // Only stdout is returned.
             string strRst=proc.StandardOutput.ReadToEnd();
             proc.Close();
             return strRst;

@@ -201,15 +201,19 @@ namespace BaseLib
                         }
                         else
                         {   //不是第一行，由它确定
-                            // A lower extended address than the highest seen becomes the new
-                            // minimum; an equal or higher one becomes the new maximum and resets
-                            // MaxLenth until its data records arrive.
+                            // An extended address below the lowest seen becomes the new minimum;
+                            // one between the lowest and the highest changes neither; an equal or
+                            // higher one becomes the new maximum and resets MaxLenth until its data
+                            // records arrive.
                             if (HEX.MaxExtendedLinearAddress > Convert.ToUInt16(strText.Substring(9, 4), 16))
                             {
                                 HEX.bBigger = false;
-                                HEX.MinExtendedLinearAddress = Convert.ToUInt16(strText.Substring(9, 4), 16);//arg2代表此处是16进制转为10进制，整段代表地址最小的在MyHex中的数据
-                                HEX.MinOffsetAddress = Convert.ToUInt16(strText.Substring(3, 4), 16);
-                                HEX.bNewExtendedLinearAddressRecord = true;
+                                if (HEX.MinExtendedLinearAddress > Convert.ToUInt16(strText.Substring(9, 4), 16))
+                                {
+                                    HEX.MinExtendedLinearAddress = Convert.ToUInt16(strText.Substring(9, 4), 16);//arg2代表此处是16进制转为10进制，整段代表地址最小的在MyHex中的数据
+                                    HEX.MinOffsetAddress = Convert.ToUInt16(strText.Substring(3, 4), 16);
+                                    HEX.bNewExtendedLinearAddressRecord = true;
+                                }
                             }
                             else
                             {
@@ -258,7 +262,7 @@ namespace BaseLib
                     for (int ii = 0; ii < lenth; ii++)
                     { 
                         //此地址实际为  扩展地址*65536+有效偏移地址-起始地址
-                        long rec = HEX.NowExtendedLinearAddress * 65536 + OffsetAddress - HEX.StartAddr + ii;//rec为unit，长度长要用long保存
+                        long rec = (long)HEX.NowExtendedLinearAddress * 65536 + OffsetAddress - HEX.StartAddr + ii;//rec为unit，长度长要用long保存
                         HEX.MyHexData[rec] = Convert.ToByte(strText.Substring(9 + ii * 2, 2), 16); ;
                     }
                     break;

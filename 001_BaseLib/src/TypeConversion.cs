@@ -257,7 +257,7 @@ namespace BaseLib
             try
             {
                 foreach (byte b in bt)
-                    content += Convert.ToString(b, 16);
+                    content += Convert.ToString(b, 16).PadLeft(2, '0');
                 int.TryParse(HexadecimalTodecimal(content), out baud);
                 baud = semibreve * baud;
             }

@@ -41,6 +41,8 @@ namespace JalvoDex.Tests
             Assert.Equal(new byte[] { 3, 2, 1 }, TypeConversion.ReverseArray(new byte[] { 1, 2, 3 }));
             Assert.Equal(65, TypeConversion.Asc("A"));
             Assert.Equal("A", TypeConversion.Chr(65));
+            // Each baud byte gives two hex digits: 01 02 is 0x0102 hundreds.
+            Assert.Equal(25800, TypeConversion.getBaudRate(new System.Collections.Generic.List<byte> { 0x01, 0x02 }));
         }
 
         [Fact]
@@ -65,6 +67,41 @@ namespace JalvoDex.Tests
             MyHex wrong = HexParse.ParseHex(bad);
             Assert.False(wrong.bCorrectness);
             Assert.Contains("2", wrong.strFault);
+        }
+
+        [Fact]
+        public void GetFileType_reads_a_byte_order_mark_and_takes_a_cut_off_file_as_default()
+        {
+            string le = TempFile(".txt"), be = TempFile(".txt"), cut = TempFile(".txt");
+            File.WriteAllBytes(le, new byte[] { 0xFF, 0xFE, 0x2D, 0x4E });
+            File.WriteAllBytes(be, new byte[] { 0xFE, 0xFF, 0x4E, 0x2D });
+            // Text whose last byte starts a two-byte character.
+            File.WriteAllBytes(cut, new byte[] { 0x61, 0x62, 0xC4 });
+            Assert.Equal(Encoding.Unicode, BaseAtt.GetFileType(le));
+            Assert.Equal(Encoding.BigEndianUnicode, BaseAtt.GetFileType(be));
+            Assert.Same(Encoding.Default, BaseAtt.GetFileType(cut));
+        }
+
+        [Fact]
+        public void RunCmd_returns_the_output_of_a_command_that_writes_much_to_stderr()
+        {
+            // cmd.exe is stubs/cmd, as for the file encryption's >64K output.
+            string stubs = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(stubs, "stubs", "cmd"))) stubs = Path.GetDirectoryName(stubs.TrimEnd('/'));
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(stubs, "stubs", "cmd") + ":" + path);
+            try
+            {
+                var cmd = new Cmd();
+                var run = System.Threading.Tasks.Task.Run(() => cmd.RunCmd("head -c 200000 /dev/zero | tr '\\0' x >&2; echo done"));
+                Assert.True(run.Wait(30000));
+                Assert.Equal("done\n", run.Result);
+                Assert.Equal("again\n", cmd.RunCmd("echo again"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]
