@@ -6,8 +6,8 @@ namespace BaseLib
     public class FileControl
     {
         /// <summary>
-        /// Writes bt to path, replacing any existing file; a null array writes nothing, and write
-        /// errors are swallowed, so the caller is not told of failure.
+        /// Writes bt to path, replacing any existing file; a null array writes nothing, and a write
+        /// error goes to the caller.
         /// </summary>
         public static void byteToBin(byte[] bt, string path)
         {
@@ -22,6 +22,7 @@ namespace BaseLib
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

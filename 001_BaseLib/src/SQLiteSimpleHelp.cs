@@ -129,8 +129,8 @@ namespace BaseLib{
                 }
 
             }catch(Exception ex){ 
-                
-
+                // 数据库出错时交给调用者，不当作已修改
+                throw;
             }finally{
                 if (null != m_dbConnection) disconnectDb(m_dbConnection);
             }

@@ -80,9 +80,9 @@ namespace BaseLib
             using (SQLiteConnection cnn = new SQLiteConnection(conStr))
             {
                 cnn.Open();
-                SQLiteCommand cmd = cnn.CreateCommand();
+                using SQLiteCommand cmd = cnn.CreateCommand();
                 cmd.CommandText = cmdstr;
-                SQLiteDataReader read = cmd.ExecuteReader();
+                using SQLiteDataReader read = cmd.ExecuteReader();
 
                  list = new List<string>();
                 while (read.Read())
@@ -224,9 +224,9 @@ namespace BaseLib
             using (SQLiteConnection cnn = new SQLiteConnection(conStr))
             {
                 cnn.Open();
-                SQLiteCommand cmd = cnn.CreateCommand();
+                using SQLiteCommand cmd = cnn.CreateCommand();
                 cmd.CommandText = cmdstr;
-                SQLiteDataReader read = cmd.ExecuteReader();
+                using SQLiteDataReader read = cmd.ExecuteReader();
 
                 while (read.Read())
                 {
