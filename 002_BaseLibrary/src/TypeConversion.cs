@@ -134,9 +134,9 @@ namespace BaseLibrary
         {
             byte[] bt = null;
             if (string.IsNullOrEmpty(character)) return bt;
-            // The ASCII code is read as a hex string. Example: "A" gives 65, which becomes the
-            // byte 0x65.
-            bt = StrToHexByte(Asc(character).ToString());
+            // The ASCII code is written as hex text first. Example: "A" gives 65, which becomes
+            // "41" and the byte 0x41.
+            bt = StrToHexByte(Asc(character).ToString("x"));
             return bt;
         }
 
@@ -226,9 +226,9 @@ namespace BaseLibrary
             {
                 foreach (byte n in bt)
                 {
-                    // Bytes are not padded, so {0x01,0x02} becomes "12" (= 18 decimal), not
-                    // "0102". The result is scaled by 100, so 18 gives 1800.
-                    strTemp += Convert.ToString(n, 16);
+                    // Each byte gives two digits, so {0x01,0x02} becomes "0102" (= 258 decimal).
+                    // The result is scaled by 100, so 258 gives 25800.
+                    strTemp += Convert.ToString(n, 16).PadLeft(2, '0');
                 }
                 // If parsing fails, nRtn is set to 0, so the return value is 0, not -1.
                 // HexadecimalTodecimal throws on empty input, and that path returns -1.
@@ -279,7 +279,7 @@ namespace BaseLibrary
         {
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)
-                hexString += " ";
+                hexString = "0" + hexString;
             byte[] returnBytes = new byte[hexString.Length / 2];
             for (int i = 0; i < returnBytes.Length; i++)
                 returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2), 16);
@@ -296,7 +296,7 @@ namespace BaseLibrary
             // An empty string produces an empty array, and indexing [0] then throws.
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)
-                hexString += " ";
+                hexString = "0" + hexString;
             byte[] returnBytes = new byte[hexString.Length / 2];
             for (int i = 0; i < returnBytes.Length; i++)
                 returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2), 16);
@@ -370,13 +370,12 @@ namespace BaseLibrary
         /// <summary>
         /// 将数字转换为字母
         /// </summary>
-        /// <param name="number">1-36数字</param>
+        /// <param name="number">1-26数字</param>
         /// <returns></returns>
         public static string NunberToChar(int number)
         {
-            // Only 1 to 26 map to A to Z. Values 27 to 36 give the ASCII codes 91 to 100, which
-            // are punctuation and lower-case letters.
-            if (number >= 1 && number <= 36)
+            // 1 to 26 map to A to Z.
+            if (number >= 1 && number <= 26)
             {
                 int aa = number + 64;
                 ASCIIEncoding asciiEncoding = new ASCIIEncoding();
@@ -434,12 +433,12 @@ namespace BaseLibrary
         private static string NumberToChar(int i)
         {
             string str = "";
-            // Values from 65 to 90 are read as ASCII codes and values from 1 to 36 as positions in
+            // Values from 65 to 90 are read as ASCII codes and values from 1 to 26 as positions in
             // the alphabet. Any other value returns an empty string.
             if (i < 65 || i > 90)
 
             {
-                if (i >= 1 && i <= 36)
+                if (i >= 1 && i <= 26)
                     str = NunberToChar(i);
             }
             else

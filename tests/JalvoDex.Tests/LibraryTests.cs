@@ -44,6 +44,19 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void BaseLibrary_type_conversion_pads_hex_text_and_maps_letters()
+        {
+            // The older copy in 002_BaseLibrary: odd-length text takes a leading zero, a character
+            // gives its own code, each baud byte gives two digits, and only 1 to 26 are letters.
+            Assert.Equal(new byte[] { 0x01, 0x23 }, BaseLibrary.TypeConversion.StrToHexByte("12 3"));
+            Assert.Equal(0x0A, BaseLibrary.TypeConversion.strToHexByte1("a"));
+            Assert.Equal(new byte[] { 0x41 }, BaseLibrary.TypeConversion.charToByte("A"));
+            Assert.Equal(921600, BaseLibrary.TypeConversion.getBaudRate(new System.Collections.Generic.List<byte> { 0x24, 0x00 }));
+            Assert.Equal("Z", BaseLibrary.TypeConversion.NunberToChar(26));
+            Assert.Equal("数字不在转换范围内", BaseLibrary.TypeConversion.NunberToChar(27));
+        }
+
+        [Fact]
         public void HexParse_reads_a_good_file_and_names_the_line_with_a_bad_checksum()
         {
             string good = TempFile(".hex"), bad = TempFile(".hex"), gap = TempFile(".hex");
