@@ -29,7 +29,7 @@ namespace BaseLibrary
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.FileName = "cmd.exe";
             proc.StartInfo.UseShellExecute = false;
-            proc.StartInfo.RedirectStandardError = true;
+            proc.StartInfo.RedirectStandardError = false;
             proc.StartInfo.RedirectStandardInput = true;
             proc.StartInfo.RedirectStandardOutput = true;
             proc.Start();
@@ -44,7 +44,8 @@ namespace BaseLibrary
             proc.StandardInput.WriteLine(cmd);
             // Without exit the shell never ends and the ReadToEnd below would block forever.
             proc.StandardInput.WriteLine("exit");
-            // Only standard output is read; standard error is redirected but never drained here.
+            // Only standard output is read; standard error is not redirected, so error text
+            // cannot fill an undrained pipe and stall the command.
             string strRst = proc.StandardOutput.ReadToEnd();
             proc.Close();
             return strRst;
@@ -59,7 +60,7 @@ namespace BaseLibrary
             Process proc = new Process();
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.FileName = programName;
-            proc.StartInfo.UseShellExecute = true;
+            proc.StartInfo.UseShellExecute = false;
             proc.StartInfo.RedirectStandardError = true;
             proc.StartInfo.RedirectStandardInput = true;
             proc.StartInfo.RedirectStandardOutput = true;

@@ -21,6 +21,7 @@ namespace BaseLibrary
             }
             catch (System.Exception)
             {
+                throw;
             }
             finally
             {

@@ -330,7 +330,8 @@ namespace BaseLibrary
         public void InitMyHex()
         {
             // Example: upper 0x0800 and offset 0x0123 give 0x08000123, which is rounded down to
-            // 0x08000000. Bytes before the first data record stay zero.
+            // 0x08000000. Bytes before the first data record and in the gaps hold 0xFF, the erased
+            // value of flash.
             StartAddr = (uint)(MinExtendedLinearAddress * 0x10000 + MinOffsetAddress);
 
             UInt32 nMod = StartAddr % 2048;
@@ -341,6 +342,8 @@ namespace BaseLibrary
 
             m_hashTable = new Hashtable();
             MyHexData = new byte[DataLenth];
+            for (int i = 0; i < MyHexData.Length; i++)
+                MyHexData[i] = 0xFF;
         }
 
         /// <summary>

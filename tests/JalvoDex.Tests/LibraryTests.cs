@@ -57,6 +57,38 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void BaseLibrary_files_and_commands_report_what_happened()
+        {
+            string gap = TempFile(".hex"), marker = TempFile(".txt");
+            File.WriteAllText(gap, ":020000040000FA\n:02080200AABB8F\n:02080600CCDD47\n:00000001FF\n");
+            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xAA, 0xBB, 0xFF, 0xFF, 0xCC, 0xDD }, BaseLibrary.HexParse.ParseHex(gap).MyHexData);
+
+            Assert.ThrowsAny<IOException>(() => BaseLibrary.FileControl.byteToBin(new byte[] { 1 }, Path.Combine(TempFile(""), "a.bin")));
+
+            // The program is started and reads the line written to it.
+            new BaseLibrary.Cmd().RunProgram("/bin/sh", "touch '" + marker + "'; exit");
+            for (int i = 0; i < 100 && !File.Exists(marker); i++) System.Threading.Thread.Sleep(50);
+            Assert.True(File.Exists(marker));
+
+            // Much error text (past a pipe's 64 KB) no longer stalls the command.
+            string root = AppDomain.CurrentDomain.BaseDirectory, path = Environment.GetEnvironmentVariable("PATH");
+            while (!Directory.Exists(Path.Combine(root, "stubs", "cmd"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "cmd") + ":" + path);
+            try
+            {
+                string output = null;
+                var run = new System.Threading.Thread(() => output = new BaseLibrary.Cmd().RunCmd("seq 30000 >&2; echo done")) { IsBackground = true };
+                run.Start();
+                Assert.True(run.Join(20000));
+                Assert.Equal("done\n", output);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
         public void HexParse_reads_a_good_file_and_names_the_line_with_a_bad_checksum()
         {
             string good = TempFile(".hex"), bad = TempFile(".hex"), gap = TempFile(".hex");
