@@ -16,8 +16,7 @@ namespace Disposition.LoadDisposition
             ContractResolver = new FieldResolver { IgnoreSerializableAttribute = false },
             TypeNameHandling = TypeNameHandling.Objects,
             Formatting = Formatting.Indented,
-            // UserConfig.Equals compares values and expects another UserConfig, so the loop check
-            // compares references.
+            // UserConfig.Equals compares values, so the loop check compares references.
             EqualityComparer = new SameObject(),
         };
 

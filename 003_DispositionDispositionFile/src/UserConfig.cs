@@ -46,12 +46,13 @@ namespace Disposition.DispositionFile
 
         public override bool Equals(object obj)
         {
-            if (null == obj) return false;
+            if (!(obj is DataFrame)) return false;
             if (obj == this) return true;
 
             DataFrame d = obj as DataFrame;
-            // Frames are equal only when name, length and data all match.
-            if (!name.Equals(d.Name) || len != d.Len || !data.Equals(d.Data)) return false;
+            // Frames are equal only when name, length and data all match; an unset name or data
+            // equals only an unset one.
+            if (!string.Equals(name, d.Name) || len != d.Len || !string.Equals(data, d.Data)) return false;
 
             return true;
         }
@@ -206,7 +207,7 @@ namespace Disposition.DispositionFile
         public LANGUAGE Language = LANGUAGE.ENGLISH;    //语言
         public override bool Equals(object obj)
         {
-            if (null == obj) return false;
+            if (!(obj is UserConfig)) return false;
             if (obj == this) return true;
 
             UserConfig c = obj as UserConfig;
@@ -224,6 +225,7 @@ namespace Disposition.DispositionFile
             if (!SignalAwaitTimes.Equals(c.SignalAwaitTimes)) return false;
             if (!CRCLoadFile.Equals(c.CRCLoadFile)) return false;
             if (!CRCLoadSize.Equals(c.CRCLoadSize)) return false;
+            if (!BurnTool.Equals(c.BurnTool)) return false;
             if (!ICType.Equals(c.ICType)) return false;
             if (!AutoBurn.Equals(c.AutoBurn)) return false;
             if (!SignalType.Equals(c.SignalType)) return false;

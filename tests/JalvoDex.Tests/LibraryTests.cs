@@ -170,6 +170,12 @@ namespace JalvoDex.Tests
 
             b.SendDataFrame = new System.Collections.Generic.List<DataFrame> { new DataFrame("帧头", 1, "AA") };
             Assert.False(a.Equals(b));
+
+            // A frame with no data yet, or another kind of object, compares without a fault.
+            Assert.True(new DataFrame("帧头").Equals(new DataFrame("帧头")));
+            Assert.False(new DataFrame().Equals(new DataFrame("帧头")));
+            Assert.False(new DataFrame("帧头").Equals("帧头"));
+            Assert.False(a.Equals("COM7"));
         }
 
         [Fact]
