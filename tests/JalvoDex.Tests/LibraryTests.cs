@@ -46,6 +46,51 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void BaseLibrary_type_conversion_pads_hex_text_and_maps_letters()
+        {
+            // The older copy in 002_BaseLibrary: odd-length text takes a leading zero, a character
+            // gives its own code, each baud byte gives two digits, and only 1 to 26 are letters.
+            Assert.Equal(new byte[] { 0x01, 0x23 }, BaseLibrary.TypeConversion.StrToHexByte("12 3"));
+            Assert.Equal(0x0A, BaseLibrary.TypeConversion.strToHexByte1("a"));
+            Assert.Equal(new byte[] { 0x41 }, BaseLibrary.TypeConversion.charToByte("A"));
+            Assert.Equal(921600, BaseLibrary.TypeConversion.getBaudRate(new System.Collections.Generic.List<byte> { 0x24, 0x00 }));
+            Assert.Equal("Z", BaseLibrary.TypeConversion.NunberToChar(26));
+            Assert.Equal("数字不在转换范围内", BaseLibrary.TypeConversion.NunberToChar(27));
+        }
+
+        [Fact]
+        public void BaseLibrary_files_and_commands_report_what_happened()
+        {
+            string gap = TempFile(".hex"), marker = TempFile(".txt");
+            File.WriteAllText(gap, ":020000040000FA\n:02080200AABB8F\n:02080600CCDD47\n:00000001FF\n");
+            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xAA, 0xBB, 0xFF, 0xFF, 0xCC, 0xDD }, BaseLibrary.HexParse.ParseHex(gap).MyHexData);
+
+            Assert.ThrowsAny<IOException>(() => BaseLibrary.FileControl.byteToBin(new byte[] { 1 }, Path.Combine(TempFile(""), "a.bin")));
+
+            // The program is started and reads the line written to it.
+            new BaseLibrary.Cmd().RunProgram("/bin/sh", "touch '" + marker + "'; exit");
+            for (int i = 0; i < 100 && !File.Exists(marker); i++) System.Threading.Thread.Sleep(50);
+            Assert.True(File.Exists(marker));
+
+            // Much error text (past a pipe's 64 KB) no longer stalls the command.
+            string root = AppDomain.CurrentDomain.BaseDirectory, path = Environment.GetEnvironmentVariable("PATH");
+            while (!Directory.Exists(Path.Combine(root, "stubs", "cmd"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "cmd") + ":" + path);
+            try
+            {
+                string output = null;
+                var run = new System.Threading.Thread(() => output = new BaseLibrary.Cmd().RunCmd("seq 30000 >&2; echo done")) { IsBackground = true };
+                run.Start();
+                Assert.True(run.Join(20000));
+                Assert.Equal("done\n", output);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
         public void HexParse_reads_a_good_file_and_names_the_line_with_a_bad_checksum()
         {
             string good = TempFile(".hex"), bad = TempFile(".hex"), gap = TempFile(".hex");
@@ -162,6 +207,12 @@ namespace JalvoDex.Tests
 
             b.SendDataFrame = new System.Collections.Generic.List<DataFrame> { new DataFrame("帧头", 1, "AA") };
             Assert.False(a.Equals(b));
+
+            // A frame with no data yet, or another kind of object, compares without a fault.
+            Assert.True(new DataFrame("帧头").Equals(new DataFrame("帧头")));
+            Assert.False(new DataFrame().Equals(new DataFrame("帧头")));
+            Assert.False(new DataFrame("帧头").Equals("帧头"));
+            Assert.False(a.Equals("COM7"));
         }
 
         [Fact]
