@@ -24,10 +24,12 @@ namespace JalvoDex.Tests
         public IspBurnTests()
         {
             ProgramFolder.StartLog();
+            Control.CheckForIllegalCrossThreadCalls = true; // the burn thread leaves the window's controls to it
         }
 
         public void Dispose()
         {
+            Control.CheckForIllegalCrossThreadCalls = false;
             LogManager.ResetConfiguration();
         }
 

@@ -135,7 +135,7 @@ namespace JalvoDex.ISP
                 {
                     frameCount = pfd.CodeHex.ToArray().Length / ISP_BootLoaderUserControl.ispIcMessage.getCurrentIC().DataLength + 1;
                 }
-                form.initializeProgressBar(frameCount);
+                ISPBootLoaderUserControl.BeginInvoke(new Action(() => form.initializeProgressBar(frameCount)));
 
                 ispClass.setDtrAndRts(ISPBootLoaderUserControl.getSerialPort());
                 // The handshake runs at the IC's DefaultBaud; the port switches to the user's rate
