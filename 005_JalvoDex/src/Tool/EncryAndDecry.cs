@@ -238,7 +238,7 @@ namespace JalvoDex.Tool
                 ushort[] key = new ushort[4];
                 string aesKey = txTextBox3.Text;
                 // 先将字符串头部的“0”去掉,这样避免当字符串长度大于16时convert会报错
-                string desString = Regex.Replace(aesKey, @"^0*", "");
+                string desString = Regex.Replace(aesKey, @"^0*(?=.)", "");
                 UInt64 temp = Convert.ToUInt64(desString, 16);
                 for (int i = 0; i < 4; i++)
                 {
@@ -385,7 +385,7 @@ namespace JalvoDex.Tool
                 ushort[] key = new ushort[4];
                 string aesKey = txTextBox3.Text;
                 // 先将字符串头部的“0”去掉,这样避免当字符串长度大于16时convert会报错
-                string desString = Regex.Replace(aesKey, @"^0*", "");
+                string desString = Regex.Replace(aesKey, @"^0*(?=.)", "");
                 UInt64 temp = Convert.ToUInt64(desString, 16);
                 for (int i = 0; i < 4; i++)
                 {
