@@ -221,6 +221,15 @@ namespace JalvoDex.Tests
                 Run(() => Call(w, "txButton7_Click"), enc64);
                 Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec64), m => m.Contains("解密成功!"));
                 Assert.Equal(App, Read(dec64).ToArray());
+
+                // An all-zero key works like any other.
+                string enc0 = Path.Combine(dir, "enc0.hex"), dec0 = Path.Combine(dir, "dec0.hex");
+                Get<Control>(w, "txTextBox3").Text = "0000000000000000";
+                Run(() => Call(w, "txButton7_Click"), app);
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc0), m => m.Contains("加密成功!"));
+                Run(() => Call(w, "txButton7_Click"), enc0);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec0), m => m.Contains("解密成功!"));
+                Assert.Equal(App, Read(dec0).ToArray());
             }
         }
 
@@ -304,6 +313,9 @@ namespace JalvoDex.Tests
                     send.Text = "6G";
                     Assert.Contains(Run(() => Call(w, "buttonForSendTest_Click")), m => m.Contains("存在非法的HEX值"));
                     Assert.Equal("0", Get<Label>(w, "textBoxSendCount").Text);
+                    Assert.Contains(Run(() => Get<RadioButton>(w, "AscIItxRadioButton").Checked = true), m => m.Contains("存在非法的HEX值"));
+                    Assert.Equal("6G", send.Text); // kept as text
+                    Get<RadioButton>(w, "HextxRadioButton").Checked = true;
 
                     send.Text = "680100006916"; // handshake frame: 68 CMD LenH LenL SUM 16
                     Call(w, "buttonForSendTest_Click");

@@ -197,7 +197,7 @@ namespace JalvoDex.Tool
 
         /// <summary>
         /// true converts the send text from ASCII to hex digit pairs; false converts hex back to
-        /// characters.
+        /// characters, and text that is not hex stays as it is.
         /// </summary>
         private void typeChange(bool hex)
         {
@@ -212,6 +212,11 @@ namespace JalvoDex.Tool
             }
             else
             {
+                if (reHexNumber.Match(this.richTextBoxForSendTest.Text).Success)
+                {
+                    ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("存在非法的HEX值"), true);
+                    return;
+                }
                 byte[] bytes = this.StringToHex(this.richTextBoxForSendTest.Text);
                 this.richTextBoxForSendTest.Text = string.Empty;
                 for (int i = 0; i < bytes.Length; i++)
