@@ -149,7 +149,7 @@ namespace JalvoDex
             e2 = BaseAtt.GetFileType(file);
             FileLines = File.ReadAllLines(file, e2);
 
-            if (FileLines == null || FileLines.Length < 0) return false;
+            if (FileLines == null || FileLines.Length < 1) return false;
             string str = FileLines[0];
             // Checks the character at index 8 of the first line. In an Intel HEX record
             // ":LLAAAATT", index 8 is the second digit of the record type, so a first record of
@@ -350,7 +350,7 @@ namespace JalvoDex
             if (!serialPort1.IsOpen)
             {
                 this.comboBoxCOMx.Items.Clear();
-                string[] ports = new string[0];
+                string[] ports = JalvoDex.Utiles.SerialUtile.GetComList();
 
                 if (ports.Length != 0)
                 {
@@ -558,9 +558,9 @@ namespace JalvoDex
         {
             try
             {
-                // Moves the caret two characters before the row start and scrolls to it. For row 0
-                // the index is negative, which throws and shows the error message.
-                rtb.SelectionStart = rtb.GetFirstCharIndexFromLine(iCodeRowsID) - 2;
+                // Moves the caret two characters before the row start and scrolls to it; near the
+                // top it goes to the first character.
+                rtb.SelectionStart = Math.Max(0, rtb.GetFirstCharIndexFromLine(iCodeRowsID) - 2);
                 rtb.SelectionLength = 0;
                 rtb.ScrollToCaret();
             }
@@ -845,20 +845,23 @@ namespace JalvoDex
 
             BarFlag = true;
             // Polls every 10 ms until BarFlag is cleared elsewhere, copying ProgessBarStep into
-            // the bar.
+            // the bar on the control's UI thread.
             while (BarFlag)
             {
                 Thread.Sleep(10);
 
                 // Only in-range values are assigned, because ProgressBar.Value throws for values
                 // outside Minimum to Maximum.
-                if ((ProgessBarStep <= frmProgessBar.progressBar1.Maximum)
-                 && (ProgessBarStep >= frmProgessBar.progressBar1.Minimum))
-                    frmProgessBar.progressBar1.Value = ProgessBarStep;
+                this.Invoke(new Action(() =>
+                {
+                    if ((ProgessBarStep <= frmProgessBar.progressBar1.Maximum)
+                     && (ProgessBarStep >= frmProgessBar.progressBar1.Minimum))
+                        frmProgessBar.progressBar1.Value = ProgessBarStep;
+                }));
             }
 
             //关闭进度条
-            frmProgessBar.Hide();
+            this.Invoke(new Action(() => frmProgessBar.Hide()));
         }
         #endregion
     }

@@ -189,7 +189,13 @@ namespace JalvoDex
             }
             else
             {
-                // Each byte becomes one char, so "4142" turns back into "AB".
+                // Each byte becomes one char, so "4142" turns back into "AB". Text that is not hex
+                // stays as it is.
+                if (reHexNumber.Match(richTextBoxForSendTest.Text).Success)
+                {
+                    m_Form.messageBoxShowStr(LOG_LEVEL.LEVEL_ERROR, "存在非法的HEX值", true);
+                    return;
+                }
                 byte[] str = StringToHex(richTextBoxForSendTest.Text);
                 richTextBoxForSendTest.Text = string.Empty;
 
@@ -215,6 +221,11 @@ namespace JalvoDex
             }
             else
             {
+                if (reHexNumber.Match(richTextBoxForSendTest.Text).Success)
+                {
+                    m_Form.messageBoxShowStr(LOG_LEVEL.LEVEL_ERROR, "存在非法的HEX值", true);
+                    return;
+                }
                 byte[] str = StringToHex(richTextBoxForSendTest.Text);
                 richTextBoxForSendTest.Text = string.Empty;
 
@@ -261,10 +272,10 @@ namespace JalvoDex
         private void burnMode() {
             this.panel11.Show();
             this.panel1.Show();
-            // Re-attached pages are appended, so after encryMode tabPage2 comes before tabPage1,
-            // and index 0 selects tabPage2.
-            this.tabPage2.Parent = this.tabControl1;
+            // Re-attached pages are appended, so tabPage1 is attached first and index 0 selects
+            // it.
             this.tabPage1.Parent = this.tabControl1;
+            this.tabPage2.Parent = this.tabControl1;
             this.tabPage3.Parent = null;
             this.tabControl1.SelectedIndex = 0;
         }

@@ -215,7 +215,7 @@ namespace JalvoDex
         /// <summary>
         /// 升级进度条的线程退出和启动的标识
         /// </summary>
-        private bool BarFlag = false;
+        private volatile bool BarFlag = false;
         /// <summary>
         /// 串口升级启动后，发送的数据不要显示在控件中
         /// </summary>

@@ -56,9 +56,11 @@ namespace JalvoDex
 
                 ushort[] keyForEncrypt = new ushort[4];
 
-                string regEx = "^0*";
+                if (this.richTextBoxEncryption.Text.Trim() == "") { mForm.messageBoxShowStr(LOG_LEVEL.WARN, "密钥不能为空!"); return; }
+                string regEx = "^0*(?=.)";
                 string _replace = "";
-                // Strips leading zeros from the key text before parsing it as a 64-bit hex number.
+                // Strips leading zeros from the key text, keeping at least one digit, before
+                // parsing it as a 64-bit hex number.
                 string result = System.Text.RegularExpressions.Regex.Replace(this.richTextBoxEncryption.Text, regEx, _replace);
 
                 UInt64 keyForEncryptUl = Convert.ToUInt64(result, 16);
@@ -108,7 +110,7 @@ namespace JalvoDex
 
                 string file1 = "";
                 // Each element becomes one data record, and line n is given address n*16, so the
-                // addresses start at 0 and follow each other.
+                // addresses start at 0 and follow each other (past 64K in the next 64K block).
                 string[] dataBuff = encryptedString.Trim('\n').Trim(' ').Split('\n');
                 SaveFileDialog saveFileDialog1 = new SaveFileDialog();
                 saveFileDialog1.Filter = "生成密文|*.hex";
@@ -123,9 +125,13 @@ namespace JalvoDex
                     {
                         for (i1 = 0; i1 < dataBuff.Length; i1++)
                         {
-                            if (HexValueDeal(dataBuff[i1], (i1 * 16).ToString("X4")) != "")
+                            // Each 64K block after the first starts with an extended linear address
+                            // record (type 04), e.g. ":020000040001F9" before line 4096.
+                            if (i1 > 0 && i1 % 4096 == 0)
+                                sr.WriteLine(":02000004" + (i1 / 4096).ToString("X4") + ((byte)(0xFA - i1 / 4096 / 256 - i1 / 4096 % 256)).ToString("X2"));
+                            if (HexValueDeal(dataBuff[i1], (i1 * 16 % 65536).ToString("X4")) != "")
                             {
-                                sr.WriteLine(HexValueDeal(dataBuff[i1], (i1 * 16).ToString("X4")));
+                                sr.WriteLine(HexValueDeal(dataBuff[i1], (i1 * 16 % 65536).ToString("X4")));
                             }
                         }
                         // Intel HEX end-of-file record; it is always written last.
@@ -200,7 +206,8 @@ namespace JalvoDex
 
                 ushort[] keyForDecrypt = new ushort[4];
 
-                string regEx = "^0*";
+                if (this.richTextBoxEncryption.Text.Trim() == "") { mForm.messageBoxShowStr(LOG_LEVEL.WARN, "密钥不能为空!"); return; }
+                string regEx = "^0*(?=.)";
                 string _replace = "";
                 string result = System.Text.RegularExpressions.Regex.Replace(this.richTextBoxEncryption.Text, regEx, _replace);
 
@@ -258,9 +265,13 @@ namespace JalvoDex
                     {
                         for (i1 = 0; i1 < dataBuff.Length; i1++)
                         {
-                            if (HexValueDeal(dataBuff[i1], (i1 * 16).ToString("X4")) != "")
+                            // Each 64K block after the first starts with an extended linear address
+                            // record (type 04), e.g. ":020000040001F9" before line 4096.
+                            if (i1 > 0 && i1 % 4096 == 0)
+                                sr.WriteLine(":02000004" + (i1 / 4096).ToString("X4") + ((byte)(0xFA - i1 / 4096 / 256 - i1 / 4096 % 256)).ToString("X2"));
+                            if (HexValueDeal(dataBuff[i1], (i1 * 16 % 65536).ToString("X4")) != "")
                             {
-                                sr.WriteLine(HexValueDeal(dataBuff[i1], (i1 * 16).ToString("X4")));
+                                sr.WriteLine(HexValueDeal(dataBuff[i1], (i1 * 16 % 65536).ToString("X4")));
                             }
                         }
                         sr.WriteLine(":00000001FF");
@@ -662,13 +673,11 @@ namespace JalvoDex
             if (romSizeInt % sectorBytes1 > 0) sectorCount++;
             string hexStr = Convert.ToString(sectorCount, 16);
             if (hexStr.Length == 0 || hexStr.Length > sectorSize) { errInfo = "读取数据库rom信息存在非法值"; outBuf = null; return outBuf; }
-            // The hex digits are right-padded to 4 and split into two pairs, and the pairs are
-            // reversed. For example, 8 sectors gives "8" -> "8000" -> {"00","80"}, so outBuf is
-            // {0x00, 0x80}.
-            hexStr = hexStr.PadRight(sectorSize, '0');
+            // The hex digits are left-padded to 4 and split into two pairs, high byte first. For
+            // example, 8 sectors gives "8" -> "0008" -> {"00","08"}, so outBuf is {0x00, 0x08}.
+            hexStr = hexStr.PadLeft(sectorSize, '0');
             List<string> tmpStr = subStringByCount(hexStr, 2);
             if (null == tmpStr || tmpStr.Count != 2) { errInfo = "读取数据库rom信息存在非法值"; outBuf = null; return outBuf; }
-            tmpStr.Reverse();
             for (int i1 = 0; i1 < tmpStr.Count; i1++)
             {
                 outBuf[i1] = TypeConversion.strToHexByte1(tmpStr[i1]);

@@ -110,7 +110,7 @@ namespace JalvoDex
                     {
                         timer_Handshake.Stop();
                         UpdataWorkStep++;
-                        richTextBoxRunResult.Text = "IC进入烧写模式成功\n";
+                        this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text = "IC进入烧写模式成功\n"; }));
                         dtBegin = DateTime.Now;//开始第一次握手时间
                         UartDataList.Clear();
                         ReceResult = 0;
@@ -148,13 +148,13 @@ namespace JalvoDex
                         if (ReceResult == DEAL_FAIL)
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                            richTextBoxRunResult.Text += "再次尝试设置波特率\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次尝试设置波特率\n"; }));
                         }
                         else if (ReceResult == 0x9F)
                         {
                             UpdataWorkStep++;
-                            richTextBoxRunResult.Text += "波特率设置成功\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "波特率设置成功\n"; }));
                             break;
                         }
                     }
@@ -189,8 +189,8 @@ namespace JalvoDex
                         if (ReceResult == DEAL_FAIL)
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                            richTextBoxRunResult.Text += "再次尝试读取芯片型号\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次尝试读取芯片型号\n"; }));
                             timer_OverTime_Reset();
                         }
                         else if (ReceResult == 0xA3)
@@ -201,7 +201,7 @@ namespace JalvoDex
                             string icName = comboBoxForICType.Text;
                             if (this.m_ispIcInfo != null && !string.IsNullOrEmpty(this.m_ispIcInfo.ICName))
                                 icName = m_ispIcInfo.ICName;
-                            richTextBoxRunResult.Text += "芯片型号：" + icName + "\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "芯片型号：" + icName + "\n"; }));
                             // A reply for a different chip stops the flow before the erase, so
                             // flash is never erased for a wrongly selected model.
                             if (UpdataResultInf == CurrentIC.ICIfbName)
@@ -211,7 +211,7 @@ namespace JalvoDex
                             }
                             else
                             {
-                                richTextBoxRunResult.Text += "芯片型号选择错误\n";
+                                this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "芯片型号选择错误\n"; }));
                                 while (true)
                                 {
                                 }
@@ -239,13 +239,13 @@ namespace JalvoDex
                         if (ReceResult == DEAL_FAIL)
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                            richTextBoxRunResult.Text += "再次尝试读取固件版本号\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次尝试读取固件版本号\n"; }));
                         }
                         else if (ReceResult == 0xA4)
                         {
                             UpdataWorkStep++;
-                            richTextBoxRunResult.Text += "固件版本号：" + UpdataResultInf + "\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "固件版本号：" + UpdataResultInf + "\n"; }));
                             break;
                         }
                     }
@@ -272,13 +272,13 @@ namespace JalvoDex
                         if (ReceResult == DEAL_FAIL)
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                            richTextBoxRunResult.Text += "再次尝试擦除\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次尝试擦除\n"; }));
                         }
                         else if (ReceResult == 0x9F)
                         {
                             UpdataWorkStep++;
-                            richTextBoxRunResult.Text += "擦除成功\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "擦除成功\n"; }));
                             break;
                         }
                     }
@@ -305,19 +305,19 @@ namespace JalvoDex
                     Data[3] = Convert.ToByte((CodeHex_MinAddress % 65536) % 256);
                     SendOneCMD(0x30, Data);
                     WaitingReceive();
-                    richTextBoxRunResult.Text += "设置基地址:" + CodeHex_MinAddress + "\n";
+                    this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "设置基地址:" + CodeHex_MinAddress + "\n"; }));
                     if (ReSendTime < 3)
                     {
                         if (ReceResult == DEAL_FAIL)
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                            richTextBoxRunResult.Text += "再次设置基地址\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次设置基地址\n"; }));
                         }
                         else if (ReceResult == 0x9F)
                         {
                             UpdataWorkStep++;
-                            richTextBoxRunResult.Text += "基地址设置成功\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "基地址设置成功\n"; }));
                             break;
                         }
                     }
@@ -380,7 +380,7 @@ namespace JalvoDex
                     {
                         if (ReceResult == 0x9F)
                         {
-                            toolStripProgressBar1.PerformStep();
+                            this.Invoke(new InvokeDelegate(delegate () { toolStripProgressBar1.PerformStep(); }));
                             // The retry count is reset after each good frame, so the limit of
                             // three applies to each frame separately, not to the whole image.
                             ReSendTime = 0;
@@ -401,14 +401,14 @@ namespace JalvoDex
                         {
                             Log.LOGW("ReceResult == DEAL_FAIL ");
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "   ";
-                            richTextBoxRunResult.Text += "发送失败，重发此帧数据：" + Convert.ToString(currentAddress, 16) + "\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "   "; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "发送失败，重发此帧数据：" + Convert.ToString(currentAddress, 16) + "\n"; }));
                             Log.LOGW("UpdataWork err , the ReceResult = " + ReceResult);
                         }
                         else
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += "    应答超时，重发此帧数据：" + Convert.ToString(currentAddress, 16) + "\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "    应答超时，重发此帧数据：" + Convert.ToString(currentAddress, 16) + "\n"; }));
                         }
                         timer_OverTime_Reset();
                     }
@@ -441,7 +441,7 @@ namespace JalvoDex
                         Data[0] = (byte)((SUMCheck / 16777216) % 256); Data[1] = (byte)((SUMCheck / 65536) % 256);
                         Data[2] = (byte)((SUMCheck / 256) % 256); Data[3] = (byte)((SUMCheck) % 256);
                         SendOneCMD(0x07, Data);
-                        richTextBoxRunResult.Text += "正确SUMCHECK校验结果：" + Convert.ToString(SUMCheck, 16) + "\n";
+                        this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "正确SUMCHECK校验结果：" + Convert.ToString(SUMCheck, 16) + "\n"; }));
                         // The chip's reply must match the local value exactly; the reply text is
                         // parsed as hex.
                         WaitingReceiveCRC(CodeHex.Count);
@@ -450,12 +450,12 @@ namespace JalvoDex
                             if (ReceResult == DEAL_FAIL)
                             {
                                 ReSendTime++;
-                                richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                                richTextBoxRunResult.Text += "再次尝试校验SUMCHECK\n";
+                                this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                                this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次尝试校验SUMCHECK\n"; }));
                             }
                             else if (ReceResult == 0xA7)
                             {
-                                richTextBoxRunResult.Text += "SUMCHECK校验结果：" + UpdataResultInf + "\n";
+                                this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "SUMCHECK校验结果：" + UpdataResultInf + "\n"; }));
                                 // A mismatch stops the flow before command 0x0F, so the program is
                                 // not started.
                                 if (Convert.ToUInt32(UpdataResultInf, 16) == SUMCheck)
@@ -465,7 +465,7 @@ namespace JalvoDex
                                 }
                                 else
                                 {
-                                    richTextBoxRunResult.Text += "SUMCHECK校验错误\n";
+                                    this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "SUMCHECK校验错误\n"; }));
                                     while (true)
                                     {
                                     }
@@ -501,23 +501,23 @@ namespace JalvoDex
                         if (ReceResult == DEAL_FAIL)
                         {
                             ReSendTime++;
-                            richTextBoxRunResult.Text += UpdataResultInf + "\n";
-                            richTextBoxRunResult.Text += "再次尝试退出烧写模式\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += UpdataResultInf + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "再次尝试退出烧写模式\n"; }));
                         }
                         else if (ReceResult == 0x9F)
                         {
                             UpdataWorkStep++;
                             // The button colour marks the idle state; upadteApp starts a new run
                             // only when the colour is SystemColors.Control.
-                            updateApptxButton.BackColor = SystemColors.Control;
+                            this.Invoke(new InvokeDelegate(delegate () { updateApptxButton.BackColor = SystemColors.Control; }));
                             timer_AnalysisInterval.Stop();
                             timer_Handshake.Stop();
                             timer_OverTime.Stop();
-                            richTextBoxRunResult.Text += "更新成功\n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "更新成功\n"; }));
                             dtEnd = DateTime.Now;
                             TimeSpan eTime = dtEnd.Subtract(dtBegin);
-                            richTextBoxRunResult.Text += "更新耗时：" + eTime.ToString() + "\n";
-                            richTextBoxRunResult.Text += "更新代码量：" + CodeHex.ToArray().Length.ToString() + "Byte \n";
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "更新耗时：" + eTime.ToString() + "\n"; }));
+                            this.Invoke(new InvokeDelegate(delegate () { richTextBoxRunResult.Text += "更新代码量：" + CodeHex.ToArray().Length.ToString() + "Byte \n"; }));
                             break;
                         }
                     }
@@ -860,9 +860,9 @@ namespace JalvoDex
             }
             else
             {
-                // With no settings file, FilePath is created as an empty file, so the read below
-                // finds nothing to load.
-                FileStream fs = System.IO.File.Create(FilePath);
+                // With no settings file, an empty one is created so that the next run takes the
+                // read path; FilePath keeps the file loaded before.
+                FileStream fs = System.IO.File.Create(path);
                 fs.Close();
             }
 
@@ -913,6 +913,8 @@ namespace JalvoDex
                 catch { }
                 timer_OverTime.Enabled = false;
                 timer_OverTime.Close();
+                if (UpdataThread.IsAlive)
+                    UpdataThread.Abort();
             }
         }
 

@@ -38,14 +38,16 @@ namespace JalvoDex
 
 
         /// <summary>
-        /// CRC over the whole ROM size of the chip: the image is copied in and the rest is
-        /// zero-filled, so the result depends on the chip's ROM size as well as the image.
+        /// CRC over the whole ROM size of the chip: the image is copied in (cut at the ROM size)
+        /// and the rest is zero-filled, so the result depends on the chip's ROM size as well as
+        /// the image.
         /// </summary>
         private void ProgramCRCCalculat()
         {
             int dataLength = CodeHex.ToArray().Length;
 
             int scanRange = (int)CurrentIC.ICRomSize;
+            if (dataLength > scanRange) dataLength = scanRange;
             byte[] CrCArray = new byte[scanRange];
             for (int i = 0; i < dataLength; i++)
             {

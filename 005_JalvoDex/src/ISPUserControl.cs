@@ -414,6 +414,7 @@ namespace JalvoDex
             serialPort1.ReadTimeout = 3000;
 
             Control.CheckForIllegalCrossThreadCalls = false;
+            serialPort1.DataReceived -= new SerialDataReceivedEventHandler(serialPort1_DataReceived);
             serialPort1.DataReceived += new SerialDataReceivedEventHandler(serialPort1_DataReceived);
         }
 
@@ -858,7 +859,7 @@ namespace JalvoDex
                 return;
 
             byte[] list = UartDataList.ToArray();
-            if (list.Intersect(ispInRecBoot).Any())
+            if (BitConverter.ToString(list).Contains(BitConverter.ToString(ispInRecBoot)))
                 this.BeginInvoke(new InvokeDelegate(() => { BaseAtt.serialMode = SERIAL_TEST_MODE.FIND_OK; }));
         }
 
@@ -944,10 +945,8 @@ namespace JalvoDex
 
                         if (tempList != null && tempList.Count > 0)
                         {
-                            foreach (var item in tempList)
-                            {
-                                UartDataList.Add(item);
-                            }
+                            // The older leftover bytes go in front of the bytes just read.
+                            UartDataList.InsertRange(UartDataList.Count - ReceivedData.Length, tempList);
                             tempList.Clear();
                             Log.LOGD("tempList is = ", tempList.ToArray());
                         }
@@ -975,7 +974,7 @@ namespace JalvoDex
                 catch (Exception exx)
                 {
                     Log.LOGE(exx);
-                    throw;
+                    if (exx is TimeoutException) throw;
                 }
 
             }
