@@ -127,6 +127,30 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void A_second_start_while_a_burn_runs_leaves_the_busy_flag_to_that_burn()
+        {
+            string hex = HexFile();
+            using (var device = new Device(Environment.CurrentDirectory))
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Dialogs.Pump(200);
+                var panel = Panel(form, hex);
+                panel.ispUpdateApp();
+                for (var until = DateTime.Now.AddSeconds(5); !panel.burning && DateTime.Now < until; ) System.Threading.Thread.Sleep(1);
+                panel.ispBurn.updateApp(true); // its thread finds the flag taken and returns
+                panel.ispBurn.UpdataThread.Join();
+                Assert.True(panel.burning);
+                string log = WaitLog(panel, "更新代码量");
+                Assert.Contains("更新成功", log);
+                Assert.Equal(Code, File.ReadAllBytes(device.Dump));
+                Assert.False(panel.burning);
+                panel.closeSerialPort();
+            }
+            File.Delete(hex);
+        }
+
+        [Fact]
         public void A_wrong_checksum_reply_ends_the_burn_at_the_time_limit_with_the_sum_check_error()
         {
             string hex = HexFile();

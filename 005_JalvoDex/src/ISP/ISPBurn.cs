@@ -107,12 +107,13 @@ namespace JalvoDex.ISP
         /// </summary>
         private void UpdataWork()
         {
+            bool busy = false;
             try
             {
                 runInfo = TEXT_RUN_INFO.CLOSE;
                 if (null != ispClass.tempList) ispClass.tempList.Clear();
                 // SendMsg works as a busy flag: a burn started while another is running returns at
-                // once, and the finally block releases it.
+                // once and leaves it set; the finally block of the burn that took it releases it.
                 if (ISPBootLoaderUserControl.SPO.SendMsg > 0)
                 {
                     ISPBootLoaderUserControl.SPO.IspOrBoot = 1;
@@ -120,6 +121,7 @@ namespace JalvoDex.ISP
                 }
                 else
                 {
+                    busy = true;
                     return;
                 }
 
@@ -160,7 +162,7 @@ namespace JalvoDex.ISP
             }
             finally
             {
-                ISPBootLoaderUserControl.SPO.SendMsg = 1;
+                if (!busy) ISPBootLoaderUserControl.SPO.SendMsg = 1;
             }
         }
 
