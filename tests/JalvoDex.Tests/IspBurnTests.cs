@@ -151,6 +151,31 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void Auto_burn_passes_over_a_port_whose_device_answers_in_another_frame()
+        {
+            string hex = HexFile();
+            try
+            {
+                // This device's replies (55 9F 00 00 F4 16) share bytes with the boot reply 68 9F 00 00 07 16.
+                using (var device = new Device(Environment.CurrentDirectory, "--head 55"))
+                using (var form = new MainForm("{\"BurnInfo\":{\"FilePath\":\"" + hex + "\",\"ICType\":\"SIM51\",\"AutoBurn\":true},\"Language\":0}"))
+                {
+                    form.userConfig.COMPort = "";
+                    form.Show();
+                    Dialogs.Pump(300);
+                    Assert.False(form.ISPBootLoaderUserControl.burning);
+                    Assert.DoesNotContain("文件:", Field<RichTextBox>(form.ISPBootLoaderUserControl, "richTextBoxLog").Text);
+                    form.ISPBootLoaderUserControl.closeSerialPort();
+                }
+            }
+            finally
+            {
+                BaseLib.BaseAtt.AutoBurn = false;
+                File.Delete(hex);
+            }
+        }
+
+        [Fact]
         public void A_wrong_checksum_reply_ends_the_burn_at_the_time_limit_with_the_sum_check_error()
         {
             string hex = HexFile();

@@ -410,8 +410,8 @@ namespace JalvoDex.ISP
 
         }
         /// <summary>
-        /// Looks for the test-mode reply. It succeeds when any byte value also appears in the
-        /// expected reply, not only on an exact match.
+        /// Looks for the test-mode reply. It succeeds only when the chunk holds the expected reply's
+        /// bytes in order.
         /// </summary>
         private void handTestMode(List<byte> UartDataList,byte[] ReceivedData)
         {
@@ -425,7 +425,7 @@ namespace JalvoDex.ISP
                 return;
             var targetBytes = UartDataList.ToArray();
 
-            if (targetBytes.Intersect(ispInRecBoot).Any())
+            if (Methods.ByteTo16Str(targetBytes).Contains(Methods.ByteTo16Str(ispInRecBoot)))
             {
                 // The mode change is marshalled to the UI thread, so it takes effect after this
                 // handler returns.
