@@ -176,6 +176,35 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void A_little_endian_address_sent_again_goes_out_in_the_same_byte_order()
+        {
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Dialogs.Pump(200);
+                var panel = form.ISPBootLoaderUserControl;
+                form.setLogLeve(BaseLib.LOG_LEVEL.DEBUG);
+                JalvoDex.set.BurnConfig.Alignment = false;
+                try
+                {
+                    // As sendBaseAddress sends it again after a failed reply; the port is closed, so the
+                    // frame is logged and then the write throws.
+                    var address = new uint[] { 0x00, 0x00, 0x01, 0x00 };
+                    Assert.Throws<InvalidOperationException>(() => panel.ispBurn.ispClass.SendOneCMD(0x30, address));
+                    Assert.Throws<InvalidOperationException>(() => panel.ispBurn.ispClass.SendOneCMD(0x30, address));
+                    Dialogs.Pump(200);
+                    var sent = Field<RichTextBox>(panel, "richTextBoxLog").Lines.Where(l => l.Contains("[Send:")).ToArray();
+                    Assert.Equal(2, sent.Length);
+                    Assert.All(sent, l => Assert.EndsWith("[Send:68 30 00 04 00 01 00 00 9D 16 ]", l));
+                }
+                finally
+                {
+                    JalvoDex.set.BurnConfig.Alignment = true;
+                }
+            }
+        }
+
+        [Fact]
         public void A_wrong_checksum_reply_ends_the_burn_at_the_time_limit_with_the_sum_check_error()
         {
             string hex = HexFile();

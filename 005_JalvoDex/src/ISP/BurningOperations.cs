@@ -590,15 +590,14 @@ namespace JalvoDex.ISP
                 szDataBuff[2] = (byte)(sumCheck / 256 % 256);
                 szDataBuff[3] = (byte)(sumCheck % 256);
 
-                // Command 0x07 is sent only once; a retry after a timeout only waits again and
-                // does not resend it.
-                ispClass.SendOneCMD(0x07, szDataBuff);
                 OutPutLog.LOGI(TranslationUtile.GetLanguage("正确SUMCHECK校验结果:") + Convert.ToString(sumCheck, 16));
 
                 this.timer_OverTime_Reset();
                 while (true)
                 {
                     ispClass.ReceResult = (byte)0x00;
+                    // Command 0x07 goes out after the result is cleared, again on each retry.
+                    ispClass.SendOneCMD(0x07, szDataBuff);
                     WaitingReceive();
 
                     if (count < 3)

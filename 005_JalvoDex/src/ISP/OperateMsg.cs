@@ -89,10 +89,10 @@ namespace JalvoDex.ISP
                     ListUart.Add(Signal.SET_ADDRESS);
                     ListUart.Add(0x00);
                     ListUart.Add(0x04);
-                    // When Alignment is off the caller's array is reversed in place, so the caller
-                    // sees its own buffer flipped after the call.
+                    // When Alignment is off a reversed copy is sent, so the caller's array stays as
+                    // it was and a retry sends the same bytes.
                     if (!JalvoDex.set.BurnConfig.Alignment)
-                        Array.Reverse(DataBuff);
+                        DataBuff = Enumerable.Reverse(DataBuff).ToArray();
 
                     ListUart.Add(Convert.ToByte(DataBuff[0]));
                     ListUart.Add(Convert.ToByte(DataBuff[1]));
@@ -104,7 +104,7 @@ namespace JalvoDex.ISP
                     ListUart.Add(0x00);
                     ListUart.Add(0x02);
                     if (!JalvoDex.set.BurnConfig.Alignment)
-                        Array.Reverse(DataBuff);
+                        DataBuff = Enumerable.Reverse(DataBuff).ToArray();
                     // Casts keep only the low byte of each entry, unlike the Convert.ToByte used
                     // for address and CRC, which throws above 255.
                     ListUart.Add((byte)DataBuff[0]);
@@ -170,7 +170,7 @@ namespace JalvoDex.ISP
                     if (DataBuff != null)
                     {
                         if (!JalvoDex.set.BurnConfig.Alignment)
-                            Array.Reverse(DataBuff);
+                            DataBuff = Enumerable.Reverse(DataBuff).ToArray();
                         ListUart.Add(Convert.ToByte(DataBuff[0]));
                         ListUart.Add(Convert.ToByte(DataBuff[1]));
                         ListUart.Add(Convert.ToByte(DataBuff[2]));
