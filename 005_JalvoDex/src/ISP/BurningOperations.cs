@@ -116,9 +116,9 @@ namespace JalvoDex.ISP
         /// </summary>
         private void timer_OverTime_Reset()
         {
-            // Close disposes the timer, yet the following lines set its Interval and Start it
-            // again; the restart clears any time already counted, so each step gets the full
-            // OverTime.
+            // Close only drops the running countdown (Dispose, not Close, marks the timer
+            // disposed), so the following lines can set its Interval and Start it again; the
+            // restart clears any time already counted, so each step gets the full OverTime.
             this.timer_OverTime.Close();
             this.timer_OverTime.Enabled = false;
             this.timer_OverTime.Stop();
