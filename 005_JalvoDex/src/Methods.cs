@@ -76,6 +76,7 @@ namespace JalvoDex
             }
             catch (Exception exception)
             {
+                buffer = null;
             }
             return buffer;
         }
@@ -118,6 +119,7 @@ namespace JalvoDex
             }
             catch
             {
+                buffer = null;
             }
             return buffer;
         }

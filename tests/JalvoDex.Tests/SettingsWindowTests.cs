@@ -141,6 +141,8 @@ namespace JalvoDex.Tests
                     Field<TextBox>(win, "textBoxAddEnd").Text = "1000";
                     Field<NumericUpDown>(win, "numericSignalAwaitTimes").Value = 5;
                     Field<CheckBox>(win, "checkBoxPadding").Checked = true;
+                    Field<TextBox>(win, "textBoxFillData").Text = "FF 0G";
+                    Assert.Contains(Ok(win), s => s.Contains("填充数据格式错误"));
                     Field<TextBox>(win, "textBoxFillData").Text = "FF 00";
                     Field<ComboBox>(win, "upgradeFileLenComboBox").SelectedIndex = 0;
                     Ok(win);
