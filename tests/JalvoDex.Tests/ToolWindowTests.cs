@@ -291,6 +291,31 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void Data_embedded_at_and_past_the_end_of_code_that_starts_above_0_extends_the_code()
+        {
+            string app = Hex("app.hex", 0x100, App), data = Hex("data.hex", 0, Data);
+            using (var form = Start())
+            using (Form w = Open(form, "hex文件合并工具ToolStripMenuItem", "hexFileMerge"))
+            {
+                Run(() => Call(w, "button1_Click"), app);
+                Run(() => Call(w, "button2_Click"), data);
+                Assert.Equal(Data.Length, Get<ParseFileData>(w, "dataPfd").fileLen);
+                List<byte> code = Get<ParseFileData>(w, "pfd").CodeHex;
+                var box = Get<RichTextBox>(w, "richTextBoxForDataBaseAddr");
+                box.Text = "60"; // offsets from the code's start: 0x60 + 8 reaches past its 0x64 bytes
+                Assert.Contains(Run(() => Call(w, "buttonBeginInsertData_Click")), m => m.Contains("嵌入完成!"));
+                Assert.Equal(0x68, code.Count);
+                Assert.Equal(Data, code.Skip(0x60).ToArray());
+                Assert.Contains(Run(() => Call(w, "buttonForRestoreCode_Click")), m => m.Contains("还原完成!"));
+                box.Text = "200";
+                Assert.Contains(Run(() => Call(w, "buttonBeginInsertData_Click")), m => m.Contains("嵌入完成!"));
+                Assert.Equal(0x208, code.Count);
+                Assert.Equal(App, code.Take(App.Length).ToArray());
+                Assert.Equal(Data, code.Skip(0x200).ToArray());
+            }
+        }
+
+        [Fact]
         public void Custom_send_goes_through_the_panel_port_to_the_device_and_shows_its_reply()
         {
             using (new Device(dir))

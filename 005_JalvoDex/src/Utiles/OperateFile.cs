@@ -9,8 +9,8 @@ namespace JalvoDex.Utiles
     public class OperateFile
     {
         /// <summary>
-        /// baseAddr is used directly as an index into CodeHex, while the fit test adds CodeBaseAddr
-        /// to the code length.
+        /// baseAddr is an offset from the code's start (CodeBaseAddr): an index into CodeHex, in the
+        /// fit test as in the writes.
         /// </summary>
         public static void embedFile(System.Collections.Generic.List<byte> CodeHex, System.Collections.Generic.List<byte> DataHex, int baseAddr, uint CodeBaseAddr, MainForm mForm, RichTextBox richTextBoxCode, RichTextBox richTextBoxAddr)
         {
@@ -18,7 +18,7 @@ namespace JalvoDex.Utiles
             System.Collections.Generic.List<int> selectLen = new System.Collections.Generic.List<int>();
             selectIndex.Add(baseAddr);
             selectLen.Add(DataHex.ToArray().Length);
-            if (baseAddr + DataHex.ToArray().Length <= CodeBaseAddr + CodeHex.ToArray().Length)
+            if (baseAddr + DataHex.ToArray().Length <= CodeHex.ToArray().Length)
             {
                 for (uint i = 0; i < DataHex.ToArray().Length; ++i)
                 {
@@ -28,9 +28,8 @@ namespace JalvoDex.Utiles
             else
             {
                 // Grows CodeHex with zeros by as much as the data reaches past the end of the
-                // code, e.g. base 0x10 and 0x20 data bytes against 0x18 code bytes with base 0
-                // adds 0x18.
-                int noAddLen = (int)((baseAddr + DataHex.ToArray().Length) - (CodeBaseAddr + CodeHex.ToArray().Length));
+                // code, e.g. offset 0x10 and 0x20 data bytes against 0x18 code bytes adds 0x18.
+                int noAddLen = (int)((baseAddr + DataHex.ToArray().Length) - CodeHex.ToArray().Length);
                 for (uint i = 0; i < noAddLen; ++i)
                 {
                     CodeHex.Add((byte)0);

@@ -150,29 +150,29 @@ namespace JalvoDex.Utiles {
         /// <param name="CodeBox"></param>
         public static void array_show_data(RichTextBox AddrBox,RichTextBox CodeBox) {
             // Builds 16-byte rows from the shared static pfd, which is set by the last ReadHexFile
-            // or ReadBinFile call. It consumes pfd.fileLen and leaves it at 0, so a second call
-            // shows nothing until the file is parsed again.
+            // or ReadBinFile call. It counts down a copy of pfd.fileLen, which stays as parsed.
+            int fileLen = pfd.fileLen;
             int line = 0;
             int location2 = 0;
             int show_bits = 0;
             StringBuilder text_value = new StringBuilder();
             StringBuilder text_address = new StringBuilder();
-            while(pfd.fileLen>0) {
+            while(fileLen>0) {
                 // Full rows hold 16 bytes, and the last row holds the remainder. For example, 40
                 // bytes show as rows of 16, 16 and 8.
-                if(pfd.fileLen/16>0) show_bits = 16;
-                else show_bits = pfd.fileLen%16;
+                if(fileLen/16>0) show_bits = 16;
+                else show_bits = fileLen%16;
                 location2 = line*16;
                 text_address.Append(Convert.ToString((pfd.startAddress+location2),16).PadLeft(8,'0').ToUpper()+":");
-                pfd.fileLen -= show_bits;
+                fileLen -= show_bits;
                 for(int i = 0; i<show_bits; i++) {
                     text_value.Append(Convert.ToString(pfd.CodeHex[location2+i],16).PadLeft(2,'0').ToUpper()+" ");
                 }
                 // A newline goes only between rows, so neither text ends with a trailing newline.
-                if(pfd.fileLen/16>0) {
+                if(fileLen/16>0) {
                     text_value.Append("\n");
                     text_address.Append("\n");
-                } else if(pfd.fileLen%16>0) {
+                } else if(fileLen%16>0) {
                     text_value.Append("\n");
                     text_address.Append("\n");
                 }
