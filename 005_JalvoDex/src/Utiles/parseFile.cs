@@ -36,9 +36,9 @@ namespace JalvoDex.Utiles {
             BaseLib.Log.LOGI("start read hex file");
             using(StreamReader sr = new StreamReader(fs)) {
                 while( (stringLine=sr.ReadLine())!=null) {//读文件
-                    // Lines not starting with ':' are skipped. A line shorter than 9 characters
-                    // throws from Substring.
-                    if(stringLine.Substring(0,1).Equals(":")) {//解析文件开头
+                    // Lines not starting with ':' (blank lines too) are skipped. A record line
+                    // shorter than 9 characters throws from Substring.
+                    if(stringLine.StartsWith(":")) {//解析文件开头
                         // Matches the end-of-file record ":00000001FF" by its length, address and
                         // type fields, so reading stops there.
                         if(stringLine.Substring(1,8).Equals("00000001")) {//解析文件结尾
