@@ -126,6 +126,7 @@ namespace JalvoDex.Utiles {
 
             serialPort1.ReadTimeout = 3000;//串口读数超时时间
                                            //触发数据接收事件的侦听器
+            serialPort1.DataReceived-=new SerialDataReceivedEventHandler(SPO.serialPort1_DataReceived);
             serialPort1.DataReceived+=new SerialDataReceivedEventHandler(SPO.serialPort1_DataReceived);
         }
     }
