@@ -129,6 +129,84 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void A_second_start_while_a_burn_runs_leaves_the_busy_flag_to_that_burn()
+        {
+            string hex = HexFile();
+            using (var device = new Device(Environment.CurrentDirectory))
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Dialogs.Pump(200);
+                var panel = Panel(form, hex);
+                panel.ispUpdateApp();
+                for (var until = DateTime.Now.AddSeconds(5); !panel.burning && DateTime.Now < until; ) System.Threading.Thread.Sleep(1);
+                panel.ispBurn.updateApp(true); // its thread finds the flag taken and returns
+                panel.ispBurn.UpdataThread.Join();
+                Assert.True(panel.burning);
+                string log = WaitLog(panel, "更新代码量");
+                Assert.Contains("更新成功", log);
+                Assert.Equal(Code, File.ReadAllBytes(device.Dump));
+                Assert.False(panel.burning);
+                panel.closeSerialPort();
+            }
+            File.Delete(hex);
+        }
+
+        [Fact]
+        public void Auto_burn_passes_over_a_port_whose_device_answers_in_another_frame()
+        {
+            string hex = HexFile();
+            try
+            {
+                // This device's replies (55 9F 00 00 F4 16) share bytes with the boot reply 68 9F 00 00 07 16.
+                using (var device = new Device(Environment.CurrentDirectory, "--head 55"))
+                using (var form = new MainForm("{\"BurnInfo\":{\"FilePath\":\"" + hex + "\",\"ICType\":\"SIM51\",\"AutoBurn\":true},\"Language\":0}"))
+                {
+                    form.userConfig.COMPort = "";
+                    form.Show();
+                    Dialogs.Pump(300);
+                    Assert.False(form.ISPBootLoaderUserControl.burning);
+                    Assert.DoesNotContain("文件:", Field<RichTextBox>(form.ISPBootLoaderUserControl, "richTextBoxLog").Text);
+                    form.ISPBootLoaderUserControl.closeSerialPort();
+                }
+            }
+            finally
+            {
+                BaseLib.BaseAtt.AutoBurn = false;
+                File.Delete(hex);
+            }
+        }
+
+        [Fact]
+        public void A_little_endian_address_sent_again_goes_out_in_the_same_byte_order()
+        {
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Dialogs.Pump(200);
+                var panel = form.ISPBootLoaderUserControl;
+                form.setLogLeve(BaseLib.LOG_LEVEL.DEBUG);
+                JalvoDex.set.BurnConfig.Alignment = false;
+                try
+                {
+                    // As sendBaseAddress sends it again after a failed reply; the port is closed, so the
+                    // frame is logged and then the write throws.
+                    var address = new uint[] { 0x00, 0x00, 0x01, 0x00 };
+                    Assert.Throws<InvalidOperationException>(() => panel.ispBurn.ispClass.SendOneCMD(0x30, address));
+                    Assert.Throws<InvalidOperationException>(() => panel.ispBurn.ispClass.SendOneCMD(0x30, address));
+                    Dialogs.Pump(200);
+                    var sent = Field<RichTextBox>(panel, "richTextBoxLog").Lines.Where(l => l.Contains("[Send:")).ToArray();
+                    Assert.Equal(2, sent.Length);
+                    Assert.All(sent, l => Assert.EndsWith("[Send:68 30 00 04 00 01 00 00 9D 16 ]", l));
+                }
+                finally
+                {
+                    JalvoDex.set.BurnConfig.Alignment = true;
+                }
+            }
+        }
+
+        [Fact]
         public void A_wrong_checksum_reply_ends_the_burn_at_the_time_limit_with_the_sum_check_error()
         {
             string hex = HexFile();
