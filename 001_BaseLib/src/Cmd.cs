@@ -28,13 +28,10 @@ namespace BaseLib
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.FileName = "cmd.exe";
             proc.StartInfo.UseShellExecute = false;
-            proc.StartInfo.RedirectStandardError = true;
+            proc.StartInfo.RedirectStandardError = false;
             proc.StartInfo.RedirectStandardInput = true;
             proc.StartInfo.RedirectStandardOutput = true;
             proc.Start();
-            // stderr is drained in the background (and dropped), so heavy error output cannot
-            // fill its pipe and stall the command.
-            proc.StandardError.ReadToEndAsync();
             if (!string.IsNullOrEmpty(path))
             {
                 // cd /d also switches drive, which a plain cd would not.
@@ -44,7 +41,8 @@ namespace BaseLib
             proc.StandardInput.WriteLine(cmd);
             // Without exit cmd.exe never ends its output, and ReadToEnd would block forever.
             proc.StandardInput.WriteLine("exit");
-            // Only stdout is returned.
+            // Only stdout is read; stderr is not redirected, so error text cannot fill an
+            // undrained pipe and stall the command.
             string strRst=proc.StandardOutput.ReadToEnd();
             proc.Close();
             return strRst;

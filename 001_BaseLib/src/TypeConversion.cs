@@ -398,7 +398,7 @@ namespace BaseLib
         /// <returns></returns>
         public static string NunberToChar(int number)
         {
-            if (1 <= number && number <= 36)
+            if (1 <= number && number <= 26)
             {
                 int conver_number = number + 64;
                 System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
@@ -439,7 +439,7 @@ namespace BaseLib
             string ch = "";
             if (i >= 65 && i <= 90)
                 ch = NunToChar(i);
-            else if (i >= 1 && i <= 36)
+            else if (i >= 1 && i <= 26)
                 ch = NunberToChar(i);
             return ch;
         }
