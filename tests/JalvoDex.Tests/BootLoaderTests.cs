@@ -113,6 +113,41 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void A_little_endian_data_length_burns_and_padding_without_fill_data_stops_the_burn()
+        {
+            string file = folder.PathOf("app.bin");
+            var data = new byte[1000]; // 7 frames of 0x80 bytes and one of 0x68, each length written "80 00", "68 00"
+            new Random(95).NextBytes(data);
+            File.WriteAllBytes(file, data);
+            string template = "--bootloader \"" + folder.PathOf("CFG/TemplateFile/SOC_95.ini") + "\"";
+            ProgramFolder.StartLog();
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Dialogs.Pump(200);
+                using (var device = new Device(folder.Data, template))
+                {
+                    Burn(form, Path.Combine(folder.Data, "COM7"), file, BootLoaderTemplate.SOC_95, c => { });
+                    Assert.Equal(data, File.ReadAllBytes(device.Dump));
+                }
+                using (new Device(folder.Data, template))
+                {
+                    var panel = Burn(form, Path.Combine(folder.Data, "COM7"), file, BootLoaderTemplate.SOC_95, c =>
+                    {
+                        c.Padding = true;
+                        c.FillData = new byte[0];
+                    });
+                    Assert.False(panel.burning);
+                    var log = Field<RichTextBox>(panel, "richTextBoxLog");
+                    for (var until = DateTime.Now.AddSeconds(5); !log.Text.Contains("程序更新失败") && DateTime.Now < until; ) Dialogs.Pump(50);
+                    Assert.Contains("填充数据格式错误!", log.Text);
+                    Assert.Contains("程序更新失败", log.Text);
+                }
+            }
+            log4net.LogManager.ResetConfiguration();
+        }
+
+        [Fact]
         public void A_step_chosen_in_the_flow_chart_is_the_signal_that_is_deleted()
         {
             using (var form = new MainForm())

@@ -239,6 +239,9 @@ namespace JalvoDex.BootLoader
                         {
                             if (BLC.userConfig.Padding)
                             {
+                                // Padding needs fill bytes (the settings keep none as null); with none j never reaches dataLen.
+                                if (null == BLC.userConfig.FillData || 0 == BLC.userConfig.FillData.Length)
+                                    throw new Exception(TranslationUtile.GetLanguage("填充数据格式错误!"));
                                 for (int k = 0; k < BLC.userConfig.FillData.Length && j < dataLen; k++, j++)
                                 {
                                     DataBuff.Add(BLC.userConfig.FillData[k]);
