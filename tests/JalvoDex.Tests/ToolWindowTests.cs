@@ -225,6 +225,34 @@ namespace JalvoDex.Tests
         }
 
         [Fact]
+        public void Encryption_asks_for_a_loaded_file_and_a_hex_key_and_takes_an_all_zero_key()
+        {
+            string app = Hex("app.hex", 0, App), bad = Path.Combine(dir, "bad.hex"), enc = Path.Combine(dir, "enc.hex"), dec = Path.Combine(dir, "dec.hex");
+            File.WriteAllLines(bad, new[] { ":0400000012345G78XX", ":00000001FF" });
+            using (var form = Start())
+            using (Form w = Open(form, "文件加密解密ToolStripMenuItem", "encryAndDecry"))
+            {
+                Get<Control>(w, "txTextBox3").Text = "0123456789ABCDEF";
+                Get<Control>(w, "txTextBox4").Text = app; // typed, not loaded
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("请导入文件"));
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("请导入文件"));
+                Assert.NotEmpty(Run(() => Call(w, "txButton7_Click"), bad)); // the parse error
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("请导入文件"));
+
+                Run(() => Call(w, "txButton7_Click"), app);
+                Get<Control>(w, "txTextBox3").Text = "12G4";
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("请输入合法的16进制数"));
+                Assert.False(File.Exists(enc));
+
+                Get<Control>(w, "txTextBox3").Text = "0000000000000000";
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("加密成功!"));
+                Run(() => Call(w, "txButton7_Click"), enc);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("解密成功!"));
+                Assert.Equal(App, Read(dec).ToArray());
+            }
+        }
+
+        [Fact]
         public void Ascii_conversion_and_its_reverse_and_a_bad_hex_text()
         {
             using (var form = Start())

@@ -90,6 +90,7 @@ namespace JalvoDex.Tool
                 }
                 catch (Exception ex)
                 {
+                    pfd = null;
                     ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.ERROR, ex.Message.ToString(), true);
                 }
                 fileStream.Close();
@@ -206,7 +207,7 @@ namespace JalvoDex.Tool
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("密钥不能为空!"), true);
                 return;
             }
-            if (string.IsNullOrEmpty(txTextBox4.Text.Trim()))
+            if (null == pfd || string.IsNullOrEmpty(txTextBox4.Text.Trim()))
             {
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请导入文件"), true);
                 return;
@@ -237,9 +238,18 @@ namespace JalvoDex.Tool
                 byte[] buffer = b.ToArray();
                 ushort[] key = new ushort[4];
                 string aesKey = txTextBox3.Text;
-                // 先将字符串头部的“0”去掉,这样避免当字符串长度大于16时convert会报错
-                string desString = Regex.Replace(aesKey, @"^0*", "");
-                UInt64 temp = Convert.ToUInt64(desString, 16);
+                // 先将字符串头部的“0”去掉(全为“0”时留一个),这样避免当字符串长度大于16时convert会报错
+                string desString = Regex.Replace(aesKey, @"^0*(?=.)", "");
+                UInt64 temp = 0;
+                try
+                {
+                    temp = Convert.ToUInt64(desString, 16);
+                }
+                catch (Exception)
+                {
+                    ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请输入合法的16进制数"), true);
+                    return;
+                }
                 for (int i = 0; i < 4; i++)
                 {
                     key[i] = (ushort)(temp >> (16 * (3 - i)));
@@ -352,7 +362,7 @@ namespace JalvoDex.Tool
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("密钥不能为空!"), true);
                 return;
             }
-            if (string.IsNullOrEmpty(txTextBox4.Text.Trim()))
+            if (null == pfd || string.IsNullOrEmpty(txTextBox4.Text.Trim()))
             {
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请导入文件"), true);
                 return;
@@ -384,9 +394,18 @@ namespace JalvoDex.Tool
 
                 ushort[] key = new ushort[4];
                 string aesKey = txTextBox3.Text;
-                // 先将字符串头部的“0”去掉,这样避免当字符串长度大于16时convert会报错
-                string desString = Regex.Replace(aesKey, @"^0*", "");
-                UInt64 temp = Convert.ToUInt64(desString, 16);
+                // 先将字符串头部的“0”去掉(全为“0”时留一个),这样避免当字符串长度大于16时convert会报错
+                string desString = Regex.Replace(aesKey, @"^0*(?=.)", "");
+                UInt64 temp = 0;
+                try
+                {
+                    temp = Convert.ToUInt64(desString, 16);
+                }
+                catch (Exception)
+                {
+                    ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请输入合法的16进制数"), true);
+                    return;
+                }
                 for (int i = 0; i < 4; i++)
                 {
                     key[i] = (ushort)(temp >> (16 * (3 - i)));
