@@ -32,14 +32,14 @@ namespace JalvoDex.Tests
             Directory.Delete(dir, true);
         }
 
-        /// <summary>An Intel HEX file of 16-byte records at addr.</summary>
-        string Hex(string name, int addr, byte[] data)
+        /// <summary>An Intel HEX file of records of size bytes at addr.</summary>
+        string Hex(string name, int addr, byte[] data, int size = 16)
         {
             var lines = new List<string> { ":020000040000FA" };
-            for (int i = 0; i < data.Length; i += 16)
+            for (int i = 0; i < data.Length; i += size)
             {
-                var rec = new List<byte> { (byte)Math.Min(16, data.Length - i), (byte)((addr + i) >> 8), (byte)(addr + i), 0 };
-                rec.AddRange(data.Skip(i).Take(16));
+                var rec = new List<byte> { (byte)Math.Min(size, data.Length - i), (byte)((addr + i) >> 8), (byte)(addr + i), 0 };
+                rec.AddRange(data.Skip(i).Take(size));
                 rec.Add((byte)-rec.Sum(b => b));
                 lines.Add(":" + BitConverter.ToString(rec.ToArray()).Replace("-", ""));
             }
@@ -249,6 +249,23 @@ namespace JalvoDex.Tests
                 Run(() => Call(w, "txButton7_Click"), enc);
                 Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("解密成功!"));
                 Assert.Equal(App, Read(dec).ToArray());
+            }
+        }
+
+        [Fact]
+        public void A_file_of_32_byte_records_is_encrypted_and_decrypted_whole()
+        {
+            string app = Hex("app32.hex", 0x100, App, 32), enc = Path.Combine(dir, "enc.hex"), dec = Path.Combine(dir, "dec.hex");
+            using (var form = Start())
+            using (Form w = Open(form, "文件加密解密ToolStripMenuItem", "encryAndDecry"))
+            {
+                Get<Control>(w, "txTextBox3").Text = "0123456789ABCDEF";
+                Run(() => Call(w, "txButton7_Click"), app);
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("加密成功!"));
+                Run(() => Call(w, "txButton7_Click"), enc);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("解密成功!"));
+                Assert.Equal(Read(app), Read(dec));
+                Assert.StartsWith(":10010000", File.ReadAllLines(dec)[1]);
             }
         }
 

@@ -324,8 +324,8 @@ namespace JalvoDex.Tool
                         string Extaddr = "";// 地址的高16位
                         for (int i = 0; i < hexBuff.Length; i++)
                         {
-                            string taddr1 = pfd.address[i].ToString("X8").Substring(0, 4).ToString();
-                            string taddr2 = pfd.address[i].ToString("X8").Substring(4).ToString();
+                            string taddr1 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(0, 4).ToString();
+                            string taddr2 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(4).ToString();
                             if (!Extaddr.Equals(taddr1))
                             {
                                 hexFile.WriteLine(":02000004" + taddr1 + getChecksum("02000004" + taddr1));
@@ -452,8 +452,8 @@ namespace JalvoDex.Tool
                     string Extaddr = "";// 地址的高16位
                     for (int i = 0; i < hexBuff.Length; i++)
                     {
-                        string taddr1 = pfd.address[i].ToString("X8").Substring(0, 4).ToString();
-                        string taddr2 = pfd.address[i].ToString("X8").Substring(4).ToString();
+                        string taddr1 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(0, 4).ToString();
+                        string taddr2 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(4).ToString();
                         if (!Extaddr.Equals(taddr1))
                         {
                             hexFile.WriteLine(":02000004" + taddr1 + getChecksum("02000004" + taddr1));
