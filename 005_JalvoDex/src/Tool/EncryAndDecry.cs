@@ -313,6 +313,7 @@ namespace JalvoDex.Tool
                     catch (Exception ex)
                     {
                         ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.ERROR, "文件解析失败，请联系软件提供商" + ex, true);
+                        return;
                     }
                 }
                 else if (BaseAtt.appDLen == UPGRADE_DATA_LEN.LOW64)
