@@ -359,6 +359,7 @@ namespace JalvoDex.BootLoader.OrderFig
         private void OrderFigLabel_MouseUp(object sender, MouseEventArgs e)
         {
             dragBoxFromMouseDown = Rectangle.Empty;
+            indexOfItemUnderMouseToDrag = -1;
         }
         private void OrderFigLabel_MouseMove(object sender, MouseEventArgs e)
         {
@@ -370,14 +371,16 @@ namespace JalvoDex.BootLoader.OrderFig
                 return;
             String str = orderFigLabel.Text;
             DragDropEffects dropEffect = orderFigLabel.DoDragDrop(str, DragDropEffects.All);
+            indexOfItemUnderMouseToDrag = -1;
             OnRowDragOver(-1);
         }
         private void OrderFigLabel_DragOver(object sender, DragEventArgs e)
         {
             OrderFigLabel orderFigLabel1 = (OrderFigLabel)sender;
             int num = orderFigLabel1.Id;
-            // A drop onto the dragged label itself is refused and the highlight is cleared.
-            if (orderFigLabel.Id == orderFigLabel1.Id)
+            // A drop onto the dragged label itself, or of a drag that no label here started, is
+            // refused and the highlight is cleared.
+            if (indexOfItemUnderMouseToDrag < 0 || orderFigLabel.Id == orderFigLabel1.Id)
             {
                 e.Effect = DragDropEffects.None;
                 OnRowDragOver(-1);
