@@ -729,28 +729,22 @@ namespace JalvoDex
             {
                 case BaseLib.LOG_LEVEL.INFO:
                     {
-                        if (isPlaySound)
-                            return Info(BaseLib.TranslationUtile.GetLanguage("提示信息"), str,
+                        return Info(BaseLib.TranslationUtile.GetLanguage("提示信息"), str,
                             BaseLib.TranslationUtile.GetLanguage("确认"),
                             BaseLib.TranslationUtile.GetLanguage("取消"));
                     }
-                    break;
                 case BaseLib.LOG_LEVEL.WARNING:
                     {
-                        if (isPlaySound)
-                            return Warning(BaseLib.TranslationUtile.GetLanguage("警告信息"), str,
+                        return Warning(BaseLib.TranslationUtile.GetLanguage("警告信息"), str,
                             BaseLib.TranslationUtile.GetLanguage("确认"),
                             BaseLib.TranslationUtile.GetLanguage("取消"));
                     }
-                    break;
                 case BaseLib.LOG_LEVEL.ERROR:
                     {
-                        if (isPlaySound)
-                            return Error(BaseLib.TranslationUtile.GetLanguage("错误提示"), str,
+                        return Error(BaseLib.TranslationUtile.GetLanguage("错误提示"), str,
                             BaseLib.TranslationUtile.GetLanguage("确认"),
                             BaseLib.TranslationUtile.GetLanguage("取消"));
                     }
-                    break;
                 case BaseLib.LOG_LEVEL.FALAT:
                     {
                         return Question(BaseLib.TranslationUtile.GetLanguage("询问信息"), str, isPlaySound,
