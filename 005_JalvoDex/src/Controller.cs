@@ -8,6 +8,10 @@ namespace JalvoDex
     public class Controller
     {
         /// <summary>
+        /// The toast shown last; the next one releases it, so one tip at most is kept.
+        /// </summary>
+        private static System.Windows.Forms.ToolTip toast = null;
+        /// <summary>
         /// 在控件上显示提示信息
         /// </summary>
         /// <param name="str">提示内容</param>
@@ -21,7 +25,8 @@ namespace JalvoDex
             if (String.IsNullOrEmpty(str) || ctl==null || p.X<= 0 || p.Y <= 0 ) return;
             // Zero or negative duration falls back to two seconds.
             if ( misec <= 0) misec = 2000;//默认显示2秒钟
-            System.Windows.Forms.ToolTip toast = new System.Windows.Forms.ToolTip();
+            if (null != toast) toast.Dispose();
+            toast = new System.Windows.Forms.ToolTip();
             toast.Show(str, ctl, p, misec);
         }
         public static void showToast(Control ctl, Control ctl2, Point p, int misec = 1500, string str = "保存成功")
@@ -33,7 +38,8 @@ namespace JalvoDex
             int y = p.Y - ctl2.Height / 2;
             Point pp = new Point(x, y);
             //显示提示框
-            System.Windows.Forms.ToolTip toast = new System.Windows.Forms.ToolTip();
+            if (null != toast) toast.Dispose();
+            toast = new System.Windows.Forms.ToolTip();
             toast.Show(str, ctl, pp, misec);
         }
 
