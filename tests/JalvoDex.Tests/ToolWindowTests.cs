@@ -32,14 +32,14 @@ namespace JalvoDex.Tests
             Directory.Delete(dir, true);
         }
 
-        /// <summary>An Intel HEX file of 16-byte records at addr.</summary>
-        string Hex(string name, int addr, byte[] data)
+        /// <summary>An Intel HEX file of records of size bytes at addr.</summary>
+        string Hex(string name, int addr, byte[] data, int size = 16)
         {
             var lines = new List<string> { ":020000040000FA" };
-            for (int i = 0; i < data.Length; i += 16)
+            for (int i = 0; i < data.Length; i += size)
             {
-                var rec = new List<byte> { (byte)Math.Min(16, data.Length - i), (byte)((addr + i) >> 8), (byte)(addr + i), 0 };
-                rec.AddRange(data.Skip(i).Take(16));
+                var rec = new List<byte> { (byte)Math.Min(size, data.Length - i), (byte)((addr + i) >> 8), (byte)(addr + i), 0 };
+                rec.AddRange(data.Skip(i).Take(size));
                 rec.Add((byte)-rec.Sum(b => b));
                 lines.Add(":" + BitConverter.ToString(rec.ToArray()).Replace("-", ""));
             }
@@ -221,15 +221,51 @@ namespace JalvoDex.Tests
                 Run(() => Call(w, "txButton7_Click"), enc64);
                 Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec64), m => m.Contains("解密成功!"));
                 Assert.Equal(App, Read(dec64).ToArray());
+            }
+        }
 
-                // An all-zero key works like any other.
-                string enc0 = Path.Combine(dir, "enc0.hex"), dec0 = Path.Combine(dir, "dec0.hex");
-                Get<Control>(w, "txTextBox3").Text = "0000000000000000";
+        [Fact]
+        public void Encryption_asks_for_a_loaded_file_and_a_hex_key_and_takes_an_all_zero_key()
+        {
+            string app = Hex("app.hex", 0, App), bad = Path.Combine(dir, "bad.hex"), enc = Path.Combine(dir, "enc.hex"), dec = Path.Combine(dir, "dec.hex");
+            File.WriteAllLines(bad, new[] { ":0400000012345G78XX", ":00000001FF" });
+            using (var form = Start())
+            using (Form w = Open(form, "文件加密解密ToolStripMenuItem", "encryAndDecry"))
+            {
+                Get<Control>(w, "txTextBox3").Text = "0123456789ABCDEF";
+                Get<Control>(w, "txTextBox4").Text = app; // typed, not loaded
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("请导入文件"));
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("请导入文件"));
+                Assert.NotEmpty(Run(() => Call(w, "txButton7_Click"), bad)); // the parse error
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("请导入文件"));
+
                 Run(() => Call(w, "txButton7_Click"), app);
-                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc0), m => m.Contains("加密成功!"));
-                Run(() => Call(w, "txButton7_Click"), enc0);
-                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec0), m => m.Contains("解密成功!"));
-                Assert.Equal(App, Read(dec0).ToArray());
+                Get<Control>(w, "txTextBox3").Text = "12G4";
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("请输入合法的16进制数"));
+                Assert.False(File.Exists(enc));
+
+                Get<Control>(w, "txTextBox3").Text = "0000000000000000";
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("加密成功!"));
+                Run(() => Call(w, "txButton7_Click"), enc);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("解密成功!"));
+                Assert.Equal(App, Read(dec).ToArray());
+            }
+        }
+
+        [Fact]
+        public void A_file_of_32_byte_records_is_encrypted_and_decrypted_whole()
+        {
+            string app = Hex("app32.hex", 0x100, App, 32), enc = Path.Combine(dir, "enc.hex"), dec = Path.Combine(dir, "dec.hex");
+            using (var form = Start())
+            using (Form w = Open(form, "文件加密解密ToolStripMenuItem", "encryAndDecry"))
+            {
+                Get<Control>(w, "txTextBox3").Text = "0123456789ABCDEF";
+                Run(() => Call(w, "txButton7_Click"), app);
+                Assert.Contains(Run(() => Call(w, "txButton6_Click"), enc), m => m.Contains("加密成功!"));
+                Run(() => Call(w, "txButton7_Click"), enc);
+                Assert.Contains(Run(() => Call(w, "txButton5_Click"), dec), m => m.Contains("解密成功!"));
+                Assert.Equal(Read(app), Read(dec));
+                Assert.StartsWith(":10010000", File.ReadAllLines(dec)[1]);
             }
         }
 

@@ -90,6 +90,7 @@ namespace JalvoDex.Tool
                 }
                 catch (Exception ex)
                 {
+                    pfd = null;
                     ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.ERROR, ex.Message.ToString(), true);
                 }
                 fileStream.Close();
@@ -206,7 +207,7 @@ namespace JalvoDex.Tool
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("密钥不能为空!"), true);
                 return;
             }
-            if (string.IsNullOrEmpty(txTextBox4.Text.Trim()))
+            if (null == pfd || string.IsNullOrEmpty(txTextBox4.Text.Trim()))
             {
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请导入文件"), true);
                 return;
@@ -237,9 +238,18 @@ namespace JalvoDex.Tool
                 byte[] buffer = b.ToArray();
                 ushort[] key = new ushort[4];
                 string aesKey = txTextBox3.Text;
-                // 先将字符串头部的“0”去掉,这样避免当字符串长度大于16时convert会报错
+                // 先将字符串头部的“0”去掉(全为“0”时留一个),这样避免当字符串长度大于16时convert会报错
                 string desString = Regex.Replace(aesKey, @"^0*(?=.)", "");
-                UInt64 temp = Convert.ToUInt64(desString, 16);
+                UInt64 temp = 0;
+                try
+                {
+                    temp = Convert.ToUInt64(desString, 16);
+                }
+                catch (Exception)
+                {
+                    ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请输入合法的16进制数"), true);
+                    return;
+                }
                 for (int i = 0; i < 4; i++)
                 {
                     key[i] = (ushort)(temp >> (16 * (3 - i)));
@@ -303,6 +313,7 @@ namespace JalvoDex.Tool
                     catch (Exception ex)
                     {
                         ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.ERROR, "文件解析失败，请联系软件提供商" + ex, true);
+                        return;
                     }
                 }
                 else if (BaseAtt.appDLen == UPGRADE_DATA_LEN.LOW64)
@@ -314,8 +325,8 @@ namespace JalvoDex.Tool
                         string Extaddr = "";// 地址的高16位
                         for (int i = 0; i < hexBuff.Length; i++)
                         {
-                            string taddr1 = pfd.address[i].ToString("X8").Substring(0, 4).ToString();
-                            string taddr2 = pfd.address[i].ToString("X8").Substring(4).ToString();
+                            string taddr1 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(0, 4).ToString();
+                            string taddr2 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(4).ToString();
                             if (!Extaddr.Equals(taddr1))
                             {
                                 hexFile.WriteLine(":02000004" + taddr1 + getChecksum("02000004" + taddr1));
@@ -352,7 +363,7 @@ namespace JalvoDex.Tool
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("密钥不能为空!"), true);
                 return;
             }
-            if (string.IsNullOrEmpty(txTextBox4.Text.Trim()))
+            if (null == pfd || string.IsNullOrEmpty(txTextBox4.Text.Trim()))
             {
                 ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请导入文件"), true);
                 return;
@@ -384,9 +395,18 @@ namespace JalvoDex.Tool
 
                 ushort[] key = new ushort[4];
                 string aesKey = txTextBox3.Text;
-                // 先将字符串头部的“0”去掉,这样避免当字符串长度大于16时convert会报错
+                // 先将字符串头部的“0”去掉(全为“0”时留一个),这样避免当字符串长度大于16时convert会报错
                 string desString = Regex.Replace(aesKey, @"^0*(?=.)", "");
-                UInt64 temp = Convert.ToUInt64(desString, 16);
+                UInt64 temp = 0;
+                try
+                {
+                    temp = Convert.ToUInt64(desString, 16);
+                }
+                catch (Exception)
+                {
+                    ISPBootLoaderUserControl.mForm.messageBoxShowStr(LOG_LEVEL.WARNING, TranslationUtile.GetLanguage("请输入合法的16进制数"), true);
+                    return;
+                }
                 for (int i = 0; i < 4; i++)
                 {
                     key[i] = (ushort)(temp >> (16 * (3 - i)));
@@ -433,8 +453,8 @@ namespace JalvoDex.Tool
                     string Extaddr = "";// 地址的高16位
                     for (int i = 0; i < hexBuff.Length; i++)
                     {
-                        string taddr1 = pfd.address[i].ToString("X8").Substring(0, 4).ToString();
-                        string taddr2 = pfd.address[i].ToString("X8").Substring(4).ToString();
+                        string taddr1 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(0, 4).ToString();
+                        string taddr2 = (pfd.startAddress + 16 * (uint)i).ToString("X8").Substring(4).ToString();
                         if (!Extaddr.Equals(taddr1))
                         {
                             hexFile.WriteLine(":02000004" + taddr1 + getChecksum("02000004" + taddr1));
